@@ -1,0 +1,20 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class AchievementUnlockedPopUp : MonoBehaviour
+{
+	public Text title;
+    public Image achievementIcon;
+
+	public void seTitle(string a)
+	{
+		title.text = a;
+    }
+
+    public void setImage(int a)
+    {
+        // The icon path uses the ID padded to five digits, so 3002 loads
+        // "Sprites/img_achievement_03002".
+        achievementIcon.sprite = Resources.Load<Sprite>("Sprites/img_achievement_" + a.ToString("00000"));
+    }
+}
