@@ -111,10 +111,6 @@ public class Server : object
 		userDataAccess[0] = System.Guid.NewGuid().ToString();
 		user.Username = userDataAccess[0];
 
-		user.SignUpAsync();
-
-
-
 		try
 		{
 			user.SignUpAsync().ContinueWith(t =>

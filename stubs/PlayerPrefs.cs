@@ -1,0 +1,93 @@
+// A small working replacement of PreviewLabs.PlayerPrefs: the values are kept in memory and written to
+// one key file (playerprefs.txt) under the data folder on Flush, one "type<TAB>key<TAB>value" line each.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+namespace PreviewLabs
+{
+	public static class PlayerPrefs
+	{
+		private static Dictionary<string, object> values;
+		private static string loadedFrom;
+
+		private static string FilePath {
+			get { return Path.Combine(Application.persistentDataPath, "playerprefs.txt"); }
+		}
+
+		private static Dictionary<string, object> Values {
+			get {
+				if (values == null || loadedFrom != FilePath) {
+					loadedFrom = FilePath;
+					values = new Dictionary<string, object>();
+					if (File.Exists(loadedFrom)) {
+						foreach (string line in File.ReadAllLines(loadedFrom)) {
+							string[] parts = line.Split('\t');
+							if (parts.Length != 3) {
+								continue;
+							}
+							string value = Uri.UnescapeDataString(parts[2]);
+							string key = Uri.UnescapeDataString(parts[1]);
+							switch (parts[0]) {
+							case "i":
+								values[key] = int.Parse(value);
+								break;
+							case "f":
+								values[key] = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
+								break;
+							default:
+								values[key] = value;
+								break;
+							}
+						}
+					}
+				}
+				return values;
+			}
+		}
+
+		public static void Flush()
+		{
+			List<string> lines = new List<string>();
+			foreach (KeyValuePair<string, object> kv in Values) {
+				string type = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
+				string value = kv.Value is float ? ((float)kv.Value).ToString(System.Globalization.CultureInfo.InvariantCulture) : kv.Value.ToString();
+				lines.Add(type + "\t" + Uri.EscapeDataString(kv.Key) + "\t" + Uri.EscapeDataString(value));
+			}
+			File.WriteAllLines(FilePath, lines);
+		}
+
+		public static bool HasKey(string key)
+		{
+			return Values.ContainsKey(key);
+		}
+
+		public static void DeleteKey(string key)
+		{
+			Values.Remove(key);
+		}
+
+		public static void SetString(string key, string value)
+		{
+			Values[key] = value ?? string.Empty;
+		}
+
+		public static string GetString(string key, string defaultValue = "")
+		{
+			object value;
+			return Values.TryGetValue(key, out value) ? value.ToString() : defaultValue;
+		}
+
+		public static void SetInt(string key, int value)
+		{
+			Values[key] = value;
+		}
+
+		public static int GetInt(string key, int defaultValue = 0)
+		{
+			object value;
+			return Values.TryGetValue(key, out value) && value is int ? (int)value : defaultValue;
+		}
+	}
+}
