@@ -112,10 +112,12 @@ public class SocialGameCenter {
 			}
 			// Casting truncates the fraction; for example, 99.9 becomes 99.
 			tmpAch.ServerProgress = (int)achievement.percentCompleted;
+			tmpAch.LocalProgress = tmpAch.ServerProgress;
 		} else {
 			tmpAch.ServerProgress = 0;
 		}
 		tmpAch.AchievementIOsID = achievementID;
+		tmpAch.AchievementGoogleID = achievementID;
 		return tmpAch;
 	}
 

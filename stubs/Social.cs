@@ -1,9 +1,12 @@
 // Stand-in for the sign-in and games service behind UnityEngine.Social (achievements and leaderboards).
 // Not the service: a local player is signed in unless GAME_SIGNIN=refuse; it knows the game's
-// achievements by their games-service ids (from the game's achievement data) and keeps the progress
-// and scores reported during the run.
+// achievements by their games-service ids, types and amounts (from the game's achievement data) and
+// keeps the reported progress and scores in games-service.json in the data folder. An unlockable
+// achievement's progress is a percentage; an incremental one's adds up the steps reported.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.Json.Nodes;
 using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms
@@ -94,9 +97,11 @@ namespace UnityEngine
 			public string achievedDescription { get; set; }
 			public string unachievedDescription { get; set; }
 			public double percentCompleted { get; set; }
+			public bool incremental;
+			public int amount;
 
 			public bool completed {
-				get { return percentCompleted >= 100; }
+				get { return percentCompleted >= (incremental ? amount : 100); }
 			}
 		}
 
@@ -108,7 +113,11 @@ namespace UnityEngine
 
 		private static Player player = new Player();
 		private static Dictionary<string, Achievement> achievements;
-		private static Dictionary<string, long> scores = new Dictionary<string, long>();
+		private static Dictionary<string, long> scores;
+
+		private static string FilePath {
+			get { return Path.Combine(Application.persistentDataPath, "games-service.json"); }
+		}
 
 		public static ILocalUser localUser {
 			get { return player; }
@@ -123,17 +132,39 @@ namespace UnityEngine
 		{
 			player = new Player();
 			achievements = null;
-			scores.Clear();
+		}
+
+		private static void Save()
+		{
+			JsonObject progress = new JsonObject();
+			foreach (Achievement a in achievements.Values) {
+				progress[a.id] = a.percentCompleted;
+			}
+			JsonObject best = new JsonObject();
+			foreach (KeyValuePair<string, long> s in scores) {
+				best[s.Key] = s.Value;
+			}
+			File.WriteAllText(FilePath, new JsonObject { ["achievements"] = progress, ["scores"] = best }.ToJsonString());
 		}
 
 		private static Dictionary<string, Achievement> Known()
 		{
 			if (achievements == null) {
 				achievements = new Dictionary<string, Achievement>();
+				scores = new Dictionary<string, long>();
+				JsonNode saved = File.Exists(FilePath) ? JsonNode.Parse(File.ReadAllText(FilePath)) : null;
 				TextAsset data = Resources.Load<TextAsset>("Data/achievements");
 				foreach (LitJson.JsonData a in LitJson.JsonMapper.ToObject(data.text)) {
 					string googleID = (string)a["googleId"];
-					achievements[googleID] = new Achievement { id = googleID, title = (string)a["name"], achievedDescription = (string)a["description"], unachievedDescription = (string)a["description"] };
+					achievements[googleID] = new Achievement { id = googleID, title = (string)a["name"], achievedDescription = (string)a["description"], unachievedDescription = (string)a["description"], incremental = (string)a["type"] != "unlockable", amount = (int)a["amount"] };
+					if (saved != null && saved["achievements"][googleID] != null) {
+						achievements[googleID].percentCompleted = (double)saved["achievements"][googleID];
+					}
+				}
+				if (saved != null) {
+					foreach (KeyValuePair<string, JsonNode> s in saved["scores"].AsObject()) {
+						scores[s.Key] = (long)s.Value;
+					}
 				}
 			}
 			return achievements;
@@ -149,14 +180,15 @@ namespace UnityEngine
 			callback(player.signedIn ? new List<Achievement>(Known().Values).ConvertAll(a => (IAchievementDescription)a).ToArray() : new IAchievementDescription[0]);
 		}
 
-		/// <summary>Progress is a percentage and only goes up, as the service keeps it.</summary>
+		/// <summary>An incremental achievement adds the steps; an unlockable one keeps the highest percentage.</summary>
 		public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
 		{
-			Achievement a;
+			Achievement a = null;
 			bool ok = player.signedIn && Known().TryGetValue(achievementID, out a);
-			if (ok && progress > Known()[achievementID].percentCompleted) {
-				Known()[achievementID].percentCompleted = Math.Min(100, progress);
-				EngineHost.Print("[games service] achievement " + achievementID + " " + Known()[achievementID].percentCompleted + "%");
+			if (ok) {
+				a.percentCompleted = a.incremental ? a.percentCompleted + progress : Math.Max(a.percentCompleted, progress);
+				EngineHost.Print("[games service] achievement " + a.title + ": " + a.percentCompleted + (a.incremental ? " of " + a.amount : "%"));
+				Save();
 			}
 			callback(ok);
 		}
@@ -164,8 +196,10 @@ namespace UnityEngine
 		public static void ReportScore(long score, string board, Action<bool> callback)
 		{
 			long best;
+			Known();
 			if (player.signedIn && (!scores.TryGetValue(board, out best) || score > best)) {
 				scores[board] = score;
+				Save();
 			}
 			callback(player.signedIn);
 		}
@@ -174,6 +208,7 @@ namespace UnityEngine
 		public static void LoadScores(string board, Action<IScore[]> callback)
 		{
 			long best;
+			Known();
 			callback(player.signedIn && scores.TryGetValue(board, out best) ? new IScore[] { new Score { rank = 1, value = best } } : new IScore[0]);
 		}
 
