@@ -601,8 +601,12 @@ public class EstadoJuego : MonoBehaviour
 		return index + 1 < ofPack.Count ? ofPack[index + 1] : -1;
 	}
 
+	/// <summary>
+	/// The quick game's board; the next board played is the quick game.
+	/// </summary>
 	public void setQuickMode(string type, int sizeH, int sizeV, int words, string directions)
 	{
+		setActualLevelUser(MODE_QUICKPLAY);
 		quickType = type;
 		quickSizeH = sizeH;
 		quickSizeV = sizeV;
