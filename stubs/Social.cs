@@ -1,5 +1,6 @@
 // Stand-in for the sign-in and games service behind UnityEngine.Social (achievements and leaderboards).
-// Not the service: a local player is signed in unless GAME_SIGNIN=refuse; it knows the game's
+// Not the service: a local player is signed in unless GAME_SIGNIN=refuse (or, with
+// GAME_SIGNIN=later, the first sign-in of a run is refused and later ones accepted); it knows the game's
 // achievements by their games-service ids, types and amounts (from the game's achievement data) and
 // keeps the reported progress and scores in games-service.json in the data folder. An unlockable
 // achievement's progress is a percentage; an incremental one's adds up the steps reported.
@@ -73,6 +74,7 @@ namespace UnityEngine
 		private class Player : ILocalUser, ISocialPlatform
 		{
 			public bool signedIn;
+			private bool asked;
 
 			public bool authenticated {
 				get { return signedIn; }
@@ -84,7 +86,9 @@ namespace UnityEngine
 
 			public void Authenticate(Action<bool> callback)
 			{
-				signedIn = Environment.GetEnvironmentVariable("GAME_SIGNIN") != "refuse";
+				string setting = Environment.GetEnvironmentVariable("GAME_SIGNIN");
+				signedIn = setting != "refuse" && !(setting == "later" && !asked);
+				asked = true;
 				EngineHost.Print("[games service] sign-in " + (signedIn ? "accepted" : "refused"));
 				callback(signedIn);
 			}

@@ -202,11 +202,17 @@ namespace UnityEngine
 			}
 		}
 
+		private static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+
 		private static void Call(MonoBehaviour mb, string method)
 		{
-			MethodInfo m = null;
-			for (Type t = mb.GetType(); t != null && m == null && t != typeof(MonoBehaviour); t = t.BaseType) {
-				m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+			MethodInfo m;
+			string key = mb.GetType().FullName + "." + method;
+			if (!methods.TryGetValue(key, out m)) {
+				for (Type t = mb.GetType(); t != null && m == null && t != typeof(MonoBehaviour); t = t.BaseType) {
+					m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+				}
+				methods[key] = m;
 			}
 			if (m == null) {
 				return;
