@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -23,13 +24,16 @@ public class PlayerTests : IDisposable
 		EngineHost.echo = false;
 		EngineHost.log.Clear();
 		EngineHost.errors.Clear();
-		Player.Start();
 	}
 
 	public void Dispose()
 	{
 		Assert.Empty(EngineHost.errors);
 		Directory.Delete(dataDir, true);
+	}
+
+	private static EstadoJuego Game {
+		get { return EstadoJuego.estadojuego; }
 	}
 
 	private static string Run(params string[] commands)
@@ -41,13 +45,488 @@ public class PlayerTests : IDisposable
 		return output;
 	}
 
-	[Fact]
-	public void StartReachesTheMainMenuWithThePacksListed()
+	private static string Screen()
 	{
+		return Player.Show();
+	}
+
+	private static string Printed()
+	{
+		return string.Join("\n", EngineHost.log);
+	}
+
+	private static string Grid()
+	{
+		return string.Join("\n", Regex.Matches(Screen(), "^ +\\d+: .*$", RegexOptions.Multiline).Select(m => m.Value));
+	}
+
+	private static DisplayWords Words()
+	{
+		return (DisplayWords)GameObject.FindGameObjectWithTag("WordsToFindBoard").GetComponent(typeof(DisplayWords));
+	}
+
+	/// <summary>Swipes from the word's first letter to its last, as read off the board.</summary>
+	private static void FindWord(int index)
+	{
+		WordFind word = Words().getWordClassArray()[index];
+		Run("swipe " + word.getInitialPositionRow() + " " + word.getInitialPositionCol() + " " + word.getFinalPositionRow() + " " + word.getFinalPositionCol());
+	}
+
+	private static void FindAllWords()
+	{
+		int count = Words().getLengthOfArray();
+		for (int i = 0; i < count; i++) {
+			if (!Words().isFound(i)) {
+				FindWord(i);
+			}
+		}
+	}
+
+	private static void CloseAchievementPopUps()
+	{
+		for (int i = 0; i < 20 && Screen().Contains("[AchievementPopUp]"); i++) {
+			Run("tap UIManager onTapOnCloseAchievement");
+		}
+	}
+
+	/// <summary>The first start's tutorial: six main-menu steps into the tutorial level, then the board's.</summary>
+	private static void TutorialIntoFirstLevel()
+	{
+		for (int step = 0; step <= 5; step++) {
+			Run("tap TutorialController getClikFromCloseTutorial " + step);
+		}
+		Run("tap TutorialController getClikFromCloseTutorial 1", "tap TutorialController getClikFromCloseTutorial 2",
+			"tap TutorialController getClikFromCloseTutorial 3", "tap TutorialController getClikFromCloseTutorial 1");
+	}
+
+	private static void PlayFirstLevel()
+	{
+		TutorialIntoFirstLevel();
+		FindAllWords();
+		CloseAchievementPopUps();
+	}
+
+	[Fact]
+	public void StartSignsUpAndReachesTheMainMenuWithThePacksListed()
+	{
+		Player.Start();
 		Assert.Equal("MainMenu", Application.loadedLevelName);
-		string screen = Player.Show();
+		string screen = Screen();
 		Assert.Contains("PackButton#0 (pack 1, open) | Animales", screen);
 		Assert.Contains("PackButton#1 (pack 2, locked) | Frutas | 3", screen);
-		Assert.Contains("signed up", string.Join("\n", EngineHost.log));
+		Assert.Contains("[games server] signed up", Printed());
+		Assert.Contains("[tutorialMainMenu0]", screen);
+	}
+
+	[Fact]
+	public void PackListsItsLevelsAndBackReturnsToThePacks()
+	{
+		Player.Start();
+		Run("tap PackButton#0 clickOnPack");
+		string levels = Screen();
+		Assert.Contains("LevelButton#1 (level 1000) | Nivel 1 | Mejor tiempo   -", levels);
+		Assert.Contains("LevelButton#5 (level 1004) | Nivel 5", levels);
+		Run("tap LevelButton#0 clickOnLevel");
+		Assert.Contains("PackButton#3 (pack 4, locked) | Todo | 10", Screen());
+	}
+
+	[Fact]
+	public void LockedPackIsBoughtWithPencilsOnlyWhenThereAreEnough()
+	{
+		Player.Start();
+		Run("tap PackButton#1 clickOnPack");
+		Assert.Contains("[NotEnoughPencilsPopUp]", Screen());
+		Assert.Equal(0, Game.isPackUnlocked(2));
+		PlayFirstLevel();
+		Run("tap UIManager onTapOnQuitLevelCompleted", "tap UIManager onTapOnStory");
+		Assert.Equal(3, Game.getPencilsBalance());
+		Run("tap PackButton#2 clickOnPack", "wait 2");
+		Assert.Equal(1, Game.isPackUnlocked(2));
+		Assert.Equal(0, Game.getPencilsBalance());
+		Assert.Contains("title: Box explorer I", Screen());
+		Run("tap UIManager onTapOnCloseAchievement");
+		Assert.Contains("(pack 2, open) | Frutas", Screen());
+	}
+
+	[Fact]
+	public void StoryLevelIsWonBySwipingItsWords()
+	{
+		Player.Start();
+		TutorialIntoFirstLevel();
+		Assert.Equal("Board", Application.loadedLevelName);
+		string[] words = Words().getWords();
+		Assert.Equal(4, words.Length);
+		Run("swipe 0 0 0 0");
+		Assert.Equal(0, Words().getNumberOfFoundWords());
+		Run("wait 2");
+		FindAllWords();
+		Assert.Equal(4, Words().getNumberOfFoundWords());
+		CloseAchievementPopUps();
+		string screen = Screen();
+		Assert.Contains("[LevelCompletedPopUp]", screen);
+		Assert.Contains("ink: 3", screen);
+		Assert.Contains("pencils: 3", screen);
+		Assert.Contains("txt_best_time", screen);
+		Assert.Contains("time: 00:0" + Game.getLevelBestTime(1000), screen);
+		Assert.True(Game.getLevelBestTime(1000) >= 2);
+		Run("tap UIManager onTapOnNextLevelCompleted");
+		Assert.Equal(1001, Game.getActualLevelUser());
+	}
+
+	[Fact]
+	public void BlitzOffersExtraTimeForCoinsAndClosingFailsTheLevel()
+	{
+		Player.Start();
+		PlayFirstLevel();
+		Run("tap UIManager onTapOnNextLevelCompleted", "tap TutorialController getClikFromCloseTutorial 1", "wait 91");
+		Assert.Contains("title: Compra tiempo extra", Screen());
+		Run("tap LevelExtraTimeWordPopUp clickOnBuy");
+		Assert.Equal(75, Game.getCoinsBalance());
+		Assert.Matches("Timer: 00:[23]\\d", Screen());
+		Run("wait 31", "tap UIManager OnTapOnCloseOnGetExtraThings");
+		Assert.Contains("[LevelFailedPopUp]", Screen());
+	}
+
+	[Fact]
+	public void ShuffleRebuildsTheBoardRushTimesEachWordAndHiddenLettersShowDashes()
+	{
+		Player.Start();
+		PlayFirstLevel();
+		Run("tap UIManager onTapOnQuitLevelCompleted", "tap PackButton#1 clickOnPack", "tap LevelButton#3 clickOnLevel", "tap TutorialController getClikFromCloseTutorial 1");
+		Assert.Equal("shuffle", Game.getLevelType(1002));
+		string before = Grid();
+		FindWord(0);
+		Assert.NotEqual(before, Grid());
+		Run("tap UIManager onTapOnBackBoard", "tap UIManager onTapOnQuitPause", "tap PackButton#1 clickOnPack", "tap LevelButton#4 clickOnLevel", "tap TutorialController getClikFromCloseTutorial 1");
+		Assert.Matches("words to find: .* 2\\d", Screen());
+		Run("wait 26");
+		Assert.Contains("title: Compra mas tiempo para las palabras", Screen());
+		Run("tap UIManager OnTapOnCloseOnGetExtraThings", "tap UIManager onTapOnQuitLevelFailed", "tap PackButton#1 clickOnPack", "tap LevelButton#5 clickOnLevel",
+			"tap TutorialController getClikFromCloseTutorial 1", "tap TutorialController getClikFromCloseTutorial 1");
+		Assert.Contains("-", string.Join(",", Words().getWordClassArray().Select(w => w.GetComponent<UnityEngine.UI.Text>().text)));
+	}
+
+	[Fact]
+	public void PowerUpsAreBoughtWithCoinsAndTooFewCoinsOpensTheShop()
+	{
+		Player.Start();
+		TutorialIntoFirstLevel();
+		Run("tap PowerUp#1 clickOnPpowerUp");
+		Assert.Equal(80, Game.getCoinsBalance());
+		Assert.Contains(EngineHost.AllObjects(), go => go.GetComponent<BoardLetter>() != null && go.GetComponent<Animator>().playing == "HintAnimation");
+		Run("tap PowerUp#0 clickOnPpowerUp");
+		Assert.Equal(50, Game.getCoinsBalance());
+		string before = Grid();
+		Run("tap PowerUp#2 clickOnPpowerUp", "tap PowerUp#2 clickOnPpowerUp", "tap PowerUp#2 clickOnPpowerUp", "tap PowerUp#2 clickOnPpowerUp");
+		Assert.Equal(10, Game.getCoinsBalance());
+		Assert.NotEqual(before, Grid());
+		Run("tap PowerUp#1 clickOnPpowerUp");
+		Assert.Equal(10, Game.getCoinsBalance());
+		Assert.Contains("[ShopPopUp]", Screen());
+	}
+
+	[Fact]
+	public void PauseStopsTheClockAndItsButtonsReplayQuitAndToggleSound()
+	{
+		Player.Start();
+		TutorialIntoFirstLevel();
+		Run("wait 2");
+		string clock = Screen().Split('\n').First(l => l.Contains("Timer"));
+		Run("tap UIManager onTapOnBackBoard");
+		Assert.Contains("[PausePopUp]", Screen());
+		Run("wait 5", "tap UIManager onTapOnSoundPause");
+		Assert.False(Game.getSound_setting());
+		Run("tap UIManager onTapOnContinuePause");
+		Assert.Contains(clock.Trim(), Screen());
+		Run("wait 2");
+		Assert.DoesNotContain(clock.Trim(), Screen());
+		string[] words = Words().getWords();
+		Run("tap UIManager onTapOnBackBoard", "tap UIManager onTapOnReplayPause");
+		Assert.Equal("Board", Application.loadedLevelName);
+		Assert.Equal(4, Words().getNumberOfFoundWords() + Words().getLengthOfArray());
+		Run("tap TutorialController getClikFromCloseTutorial 1", "tap UIManager onTapOnBackBoard", "tap UIManager onTapOnQuitPause");
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void QuickModePlaysABoardOfTheChosenSizeWordsAndDirections()
+	{
+		Player.Start();
+		Run("tap UIManager onTapOnQuick", "tap UIManager onTapOnSizeQuick 2", "tap UIManager onTapOnWordQuick 5", "tap UIManager onTapOnDifficultQuick 2",
+			"tap UIManager onTapOnTypeQuick 2", "tap UIManager onTapOnPlayQuick");
+		Assert.Equal(EstadoJuego.MODE_QUICKPLAY, Game.getActualLevelUser());
+		Assert.Equal("blitz", Game.getLevelType(-1));
+		Assert.Equal("11110000", Game.getLevelDirections(-1));
+		Assert.Equal(12, Words().getLengthOfArray());
+		Assert.Contains("     9: ", Screen());
+		Assert.DoesNotContain("    10: ", Screen());
+		Run("tap UIManager onTapOnPlayOnStartLevel");
+		FindAllWords();
+		CloseAchievementPopUps();
+		Assert.Contains("[LevelCompletedPopUp]", Screen());
+	}
+
+	[Fact]
+	public void ArcadeRoundsAddTimeAndItsBestGoesToTheLeaderboardWithACooldown()
+	{
+		Player.Start();
+		PlayFirstLevel();
+		Run("tap UIManager onTapOnQuitLevelCompleted", "tap UIManager onTapOnStory");
+		Assert.Contains("PackButton#0 (pack -10", Screen());
+		Run("tap TutorialController getClikFromCloseTutorial 1", "tap PackButton#0 clickOnPack", "tap LevelButton#2 clickOnLevel", "tap TutorialController getClikFromCloseTutorial 1");
+		Assert.Equal(EstadoJuego.MODE_ARCADE_LIVES, Game.getActualLevelUser());
+		string[] first = Words().getWords();
+		FindAllWords();
+		Assert.Contains("arcadeAddTime: +20", Screen());
+		Assert.Empty(first.Intersect(Words().getWords()));
+		Run("wait 80");
+		CloseAchievementPopUps();
+		string end = Screen();
+		Assert.Contains("[ArcadeCompletedPopUp]", end);
+		Assert.Contains("time: 3", end);
+		Assert.Contains("txt_best_time", end);
+		Assert.True(Game.getNextTimeForArcade() > DateTime.UtcNow.AddMinutes(59));
+		Run("tap UIManager onTapOnQuitLevelCompleted", "tap LevelButton#2 clickOnLevel");
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.Contains("Siguiente partida en", Screen());
+	}
+
+	[Fact]
+	public void ArcadeForCoinsWithTooFewCoinsOpensTheShop()
+	{
+		Player.Start();
+		TutorialIntoFirstLevel();
+		Run("tap PowerUp#0 clickOnPpowerUp", "tap PowerUp#1 clickOnPpowerUp", "tap PowerUp#2 clickOnPpowerUp");
+		FindAllWords();
+		CloseAchievementPopUps();
+		Run("tap UIManager onTapOnQuitLevelCompleted", "tap TutorialController getClikFromCloseTutorial 1", "tap PackButton#0 clickOnPack", "tap LevelButton#4 clickOnLevel");
+		Assert.Equal(40, Game.getCoinsBalance());
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.Contains("[ShopList]", Screen());
+	}
+
+	[Fact]
+	public void SigningInLaterMergesTheLocalAchievementsIntoTheGamesService()
+	{
+		Environment.SetEnvironmentVariable("GAME_SIGNIN", "later");
+		Player.Start();
+		Assert.Equal("local", Game.getAchievementStatus());
+		PlayFirstLevel();
+		Run("tap UIManager onTapOnQuitLevelCompleted", "tap UIManager onTapOnAchievements");
+		Assert.Contains("Detective I | 0%", Screen());
+		Assert.Contains("[SignInMask]", Screen());
+		Run("tap UIManager onTapOnGooglePlusConnect", "tap UIManager onTapOnAchievements");
+		Assert.Equal("server", Game.getAchievementStatus());
+		Assert.Contains("Detective I | 20%", Screen());
+		Assert.Contains("[games service] achievement Detective I: 4 of 20", Printed());
+		Run("tap UIManager getClickFromLeaderboard", "tap AchievementButton#0 clickOnAchievement");
+		Assert.Contains("[games service] leaderboard shown", Printed());
+		Assert.Contains("[games service] achievements shown", Printed());
+	}
+
+	[Fact]
+	public void LeaderboardTapWhileSignedOutStartsASignIn()
+	{
+		Environment.SetEnvironmentVariable("GAME_SIGNIN", "refuse");
+		Player.Start();
+		EngineHost.log.Clear();
+		Run("tap UIManager getClickFromLeaderboard");
+		Assert.Equal("[games service] sign-in refused", Printed());
+	}
+
+	[Fact]
+	public void ShopPurchaseIsAnsweredUnpaidAndAFreeVideoPaysItsCoins()
+	{
+		Environment.SetEnvironmentVariable("GAME_AD_OFFERS", "1");
+		Environment.SetEnvironmentVariable("GAME_AD_COINS", "40");
+		Player.Start();
+		Run("tap UIManager onTapOnShop");
+		Assert.Contains("ShopPackButton#1 Bolsa de monedas | 200", Screen());
+		Assert.Contains("ShopPackButton#3 Sin anuncios | Quitar anuncios | 1.99 / Restore", Screen());
+		Run("tap ShopPackButton#1 clickOnShopPack", "tap ShopPackButton#3 clickOnShopPack");
+		Assert.Equal(100, Game.getCoinsBalance());
+		Assert.True(Game.isAdsEnabled());
+		Assert.Contains("[store] purchase of coins_small not paid", Printed());
+		Run("tap ShopPackButton#0 clickOnShopPack");
+		Assert.Equal(140, Game.getCoinsBalance());
+		Assert.Contains("coinsBalance: 140", Screen());
+		Store.SetPaidForTest(true);
+		Run("tap ShopPackButton#2 clickOnShopPack", "tap ShopPackButton#3 clickOnShopPack");
+		Assert.Equal(1340, Game.getCoinsBalance());
+		Assert.False(Game.isAdsEnabled());
+		Assert.DoesNotContain("Sin anuncios", Screen());
+	}
+
+	[Fact]
+	public void RewardedVideosStopAtTheDailyLimitAndAClosedOnePaysNothing()
+	{
+		Environment.SetEnvironmentVariable("GAME_AD_OFFERS", "1");
+		Environment.SetEnvironmentVariable("GAME_AD_VIDEO", "close");
+		Player.Start();
+		Run("tap UIManager onTapOnGetFreeCoinsMainMenu");
+		Assert.Equal(100, Game.getCoinsBalance());
+		Environment.SetEnvironmentVariable("GAME_AD_VIDEO", null);
+		for (int i = 0; i < 6; i++) {
+			Run("tap UIManager onTapOnGetFreeCoinsMainMenu");
+		}
+		Assert.Equal(150, Game.getCoinsBalance());
+		Assert.False(Game.isVideoForCoinsReady());
+		Player.Start();
+		Run("tap UIManager onTapOnGetFreeCoinsMainMenu");
+		Assert.Equal(150, Game.getCoinsBalance());
+	}
+
+	[Fact]
+	public void SettingsChangeLanguageSoundAndNotificationsAndAreSaved()
+	{
+		Player.Start();
+		Run("tap UIManager onTapOnLanguage en", "tap UIManager onTapOnCheckSound", "tap UIManager onTapOnCheckNotification",
+			"tap UIManager onTapOnSupport", "tap UIManager onTapOnRateUs");
+		Assert.Contains("[notification] cancelled 1", Printed());
+		Assert.Contains("[open url] mailto:support@examplestudio.com", Printed());
+		Assert.Contains("[open url] market://details?id=com.examplestudio.worch", Printed());
+		Player.Start();
+		Assert.Equal("en", Game.getActualLanguage());
+		Assert.False(Game.getSound_setting());
+		Assert.False(Game.getNotification_setting());
+		Assert.Contains("txt_menu_story: Story", Screen());
+		Assert.Contains("Sprites/img_settings_flag_es", Run("list LanguageButton"));
+		Run("tap UIManager onTapOnCheckNotification");
+		Assert.Contains("[notification] scheduled 1 in 24 h: Words are waiting", Printed());
+	}
+
+	[Fact]
+	public void SocialPagesOpenTheirAddressesAndSharesPostTheResult()
+	{
+		Player.Start();
+		Run("tap UIManager onTapOnInstagram", "tap UIManager onTapOnTwitter");
+		Assert.Contains("[open url] https://instagram.com/examplestudio/", Printed());
+		Assert.Contains("[open url] https://twitter.com/ExampleStudio", Printed());
+		PlayFirstLevel();
+		Run("tap UIManager onTapOnTwitterShareOnLevelComplete", "tap UIManager onTapOnFacebookShareOnLevelComplete");
+		Assert.Contains("[open url] http://twitter.com/intent/tweet?text=Nivel+completado!+He+terminado+el+nivel+1+de+Animales+en+00%3A00", Printed());
+		Assert.Contains("[facebook] login accepted", Printed());
+		Assert.Contains("[facebook] feed post: Nivel completado! | Un juego de sopa de letras | He terminado el nivel 1 de Animales en 00:00", Printed());
+		Assert.Equal("100000000000001", Game.getFBID());
+		Assert.Contains("[games server] saved fbInfo", Printed());
+	}
+
+	[Fact]
+	public void TutorialsShowOnceAndTheirCompletionIsSaved()
+	{
+		Player.Start();
+		TutorialIntoFirstLevel();
+		Assert.True(Game.isTutorialMainMenuCompleted());
+		Assert.True(Game.isTutorialGameSceneCompleted());
+		Run("tap UIManager onTapOnBackBoard", "tap UIManager onTapOnQuitPause");
+		Assert.DoesNotContain("[tutorialMainMenu0]", Screen());
+		Player.Start();
+		Assert.DoesNotContain("[tutorialMainMenu0]", Screen());
+		Run("tap PackButton#1 clickOnPack", "tap LevelButton#2 clickOnLevel");
+		Assert.Contains("[tutorialGameSceneBlitz]", Screen());
+		Assert.DoesNotContain("[tutorialGameScene1]", Screen());
+	}
+
+	[Fact]
+	public void RateUsShowsOnceAfterThreePacksAndFiveSessionsThenGoesOn()
+	{
+		Player.Start();
+		PlayFirstLevel();
+		Run("tap UIManager onTapOnNextLevelCompleted", "tap TutorialController getClikFromCloseTutorial 1");
+		FindAllWords();
+		CloseAchievementPopUps();
+		Run("tap UIManager onTapOnNextLevelCompleted", "tap TutorialController getClikFromCloseTutorial 1");
+		FindAllWords();
+		CloseAchievementPopUps();
+		Assert.Equal(9, Game.getPencilsBalance());
+		Run("tap UIManager onTapOnQuitLevelCompleted", "tap UIManager onTapOnStory", "tap PackButton#2 clickOnPack", "tap UIManager onTapOnCloseAchievement",
+			"tap PackButton#3 clickOnPack", "tap UIManager onTapOnCloseAchievement");
+		Assert.Equal(3, Game.getNumberOfPacksUnlocked());
+		for (int i = 0; i < 4; i++) {
+			Player.Start();
+		}
+		Run("tap PackButton#1 clickOnPack", "tap LevelButton#1 clickOnLevel", "tap UIManager onTapOnPlayOnStartLevel");
+		FindAllWords();
+		CloseAchievementPopUps();
+		Run("tap UIManager onTapOnNextLevelCompleted");
+		Assert.Contains("[RateUsPopUp]", Screen());
+		Assert.True(Game.getRateUsPopUpCompleted());
+		Run("tap UIManager onTapOnNeverRate");
+		Assert.Equal(1001, Game.getActualLevelUser());
+		Assert.Equal("Board", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void BackKeyGoesBackOnEachScreenAndThePackListAsksToExit()
+	{
+		Player.Start();
+		Run("back");
+		Assert.Contains("[ExitPopUp]", Screen());
+		Run("tap UIManager onTapOnNoOnExitPopUp");
+		Assert.DoesNotContain("[ExitPopUp]", Screen());
+		Run("tap PackButton#0 clickOnPack", "back");
+		Assert.Contains("PackButton#0", Screen());
+		TutorialIntoFirstLevel();
+		Run("back");
+		Assert.Contains("[PausePopUp]", Screen());
+		Run("back");
+		Assert.DoesNotContain("[PausePopUp]", Screen());
+		Run("back", "tap UIManager onTapOnQuitPause", "back", "tap UIManager onTapOnYesOnExitPopUp");
+		Assert.True(EngineHost.quitRequested);
+	}
+
+	[Fact]
+	public void OfflineCallsAreSavedEncryptedAndSentOnTheNextStart()
+	{
+		Environment.SetEnvironmentVariable("GAME_OFFLINE", "1");
+		Player.Start();
+		PlayFirstLevel();
+		Run("wait 1");
+		string calls = File.ReadAllText(Path.Combine(dataDir, "worch007.txt"));
+		Assert.DoesNotContain("signup", calls);
+		Assert.Equal("{", EstadoJuego.DecryptData(calls.Split('\n')[0].Trim(), true));
+		Assert.Equal(string.Empty, Game.getUserID());
+		Environment.SetEnvironmentVariable("GAME_OFFLINE", null);
+		Player.Start();
+		Run("wait 1");
+		Assert.False(File.Exists(Path.Combine(dataDir, "worch007.txt")));
+		Assert.NotEqual(string.Empty, Game.getUserID());
+		string server = File.ReadAllText(Path.Combine(dataDir, "games-server.json"));
+		Assert.Contains("\"levelID\": \"1000\"", server);
+		Assert.Contains("\"pencilsBalance\": \"3\"", server);
+		Player.Start();
+		Assert.Contains("[games server] logged in " + Game.getUserID(), Printed());
+	}
+
+	[Fact]
+	public void ProgressComesBackOnANewStart()
+	{
+		Player.Start();
+		PlayFirstLevel();
+		Run("tap UIManager onTapOnQuitLevelCompleted", "tap UIManager onTapOnStory", "tap PackButton#2 clickOnPack", "tap UIManager onTapOnCloseAchievement");
+		int coins = Game.getCoinsBalance();
+		Player.Start();
+		Assert.Equal(coins, Game.getCoinsBalance());
+		Assert.Equal(0, Game.getPencilsBalance());
+		Assert.Equal(1, Game.isPackUnlocked(2));
+		Assert.Equal(3, Game.getInkPerPack(1));
+		Assert.Equal(2, Game.getNumberOfSession());
+		Run("tap UIManager onTapOnAchievements");
+		Assert.Contains("Detective I | 20%", Screen());
+		Assert.Contains("Box explorer I | 100%", Screen());
+	}
+
+	[Fact]
+	public void InterstitialsShowWhenLoadedAndAVideoOpensTheArcade()
+	{
+		Environment.SetEnvironmentVariable("GAME_AD_OFFERS", "1");
+		Player.Start();
+		PlayFirstLevel();
+		Run("tap UIManager onTapOnQuitLevelCompleted");
+		Assert.Contains("[ads] interstitial shown", Printed());
+		Run("tap UIManager onTapOnStory", "tap TutorialController getClikFromCloseTutorial 1", "tap PackButton#0 clickOnPack", "tap LevelButton#3 clickOnLevel");
+		Assert.Equal("Board", Application.loadedLevelName);
+		Assert.Equal(1, Game.getArcadeEnterMode());
+		Assert.Equal(100, Game.getCoinsBalance());
 	}
 }
