@@ -29,7 +29,9 @@ public class PlayerTests : IDisposable
 	public void Dispose()
 	{
 		Assert.Empty(EngineHost.errors);
-		Directory.Delete(dataDir, true);
+		if (Directory.Exists(dataDir)) {
+			Directory.Delete(dataDir, true);
+		}
 	}
 
 	private static EstadoJuego Game {
@@ -528,5 +530,106 @@ public class PlayerTests : IDisposable
 		Assert.Equal("Board", Application.loadedLevelName);
 		Assert.Equal(1, Game.getArcadeEnterMode());
 		Assert.Equal(100, Game.getCoinsBalance());
+	}
+
+	// The rules the jobs rest on.
+
+	[Fact]
+	public void PackLetterUnlocksOnceWithItsCoinsWhenItsInkFills()
+	{
+		Player.Start();
+		PlayFirstLevel();
+		for (int level = 1001; level <= 1004; level++) {
+			Run("tap UIManager onTapOnCloseLetter", "tap UIManager onTapOnNextLevelCompleted", "tap TutorialController getClikFromCloseTutorial 1", "tap TutorialController getClikFromCloseTutorial 1");
+			Assert.Equal(level, Game.getActualLevelUser());
+			FindAllWords();
+			CloseAchievementPopUps();
+		}
+		Assert.Contains("[LetterPopUp]", Screen());
+		Assert.Contains("reward: +50", Screen());
+		Assert.Equal(150, Game.getCoinsBalance());
+		Assert.Equal(1, Game.getLettersBalance());
+		Assert.Equal(15, Game.getInkPerPack(1));
+		Run("tap UIManager onTapOnTwitterShareOnLetterUnlocked", "tap UIManager onTapOnCloseLetter");
+		Assert.Contains("He+desbloqueado+la+letra+A", Printed());
+		Assert.Contains("[LevelCompletedPopUp]", Screen());
+		int pencils = Game.getPencilsBalance();
+		Run("tap UIManager onTapOnReplayLevelCompleted", "tap TutorialController getClikFromCloseTutorial 1", "tap TutorialController getClikFromCloseTutorial 1");
+		FindAllWords();
+		CloseAchievementPopUps();
+		Assert.DoesNotContain("[LetterPopUp]", Screen());
+		Assert.Equal(1, Game.getLettersBalance());
+		Assert.Equal(pencils + 1, Game.getPencilsBalance());
+	}
+
+	[Fact]
+	public void InkComesFromTheFirstTierThatFitsTheTimeLessWhatTheLevelGave()
+	{
+		Player.Start();
+		Assert.Equal(3, Game.calculateInkPerLevel(1001, 30));
+		Assert.Equal(2, Game.calculateInkPerLevel(1001, 31));
+		Assert.Equal(0, Game.calculateInkPerLevel(1001, 121));
+		Assert.Equal(0, Game.calculateInkPerLevel(EstadoJuego.MODE_QUICKPLAY, 10));
+		Game.addLevelScore(1001, 100, 50, 1, 2);
+		Assert.Equal(1, Game.calculateInkPerLevel(1001, 10));
+		Assert.Equal(50, Game.getLevelBestTime(1001));
+		Game.addLevelScore(1001, 100, 70, 1, 0);
+		Assert.Equal(50, Game.getLevelBestTime(1001));
+		Assert.Equal(2, Game.getGivenPencils(1001));
+	}
+
+	[Fact]
+	public void PurchasesSpendNothingWhenTheBalanceIsShort()
+	{
+		Player.Start();
+		Assert.False(Game.performPackPurchase(2));
+		Assert.Equal(0, Game.isPackUnlocked(2));
+		Assert.True(Game.performArcadePurchase());
+		Assert.True(Game.performArcadePurchase());
+		Assert.False(Game.performArcadePurchase());
+		Game.performPowerUpPurchase(30);
+		Assert.Equal(0, Game.getCoinsBalance());
+		Assert.Equal(0, Game.getPencilsBalance());
+	}
+
+	[Fact]
+	public void WordsFitTheBoardInItsDirectionsAndArcadeLeavesOutTheFoundOnes()
+	{
+		Player.Start();
+		Assert.Equal(5, EstadoJuego.longestWordThatFits(8, 5, "10000000"));
+		Assert.Equal(8, EstadoJuego.longestWordThatFits(8, 5, "01000000"));
+		Assert.Equal(5, EstadoJuego.longestWordThatFits(8, 5, "00010001"));
+		string[] level = Game.generateWordsForLevel(2002);
+		Assert.Equal(5, level.Distinct().Count());
+		string[] found = Game.generateWordsForArcade(100, 5, 5, new string[0]);
+		Assert.All(found, w => Assert.True(w.Length <= 5));
+		string[] next = Game.generateWordsForArcade(100, 5, 5, found.Take(10).ToArray());
+		Assert.Empty(next.Intersect(found.Take(10)));
+		Assert.Equal(found.Length - 10, next.Length);
+	}
+
+	[Fact]
+	public void ServerCallsAreEncryptedLineByLineAndReadBack()
+	{
+		string line = EstadoJuego.EncryptData("params:1000;9920;12;3;es", true);
+		Assert.DoesNotContain("1000", line);
+		Assert.NotEqual(line, EstadoJuego.EncryptData("params:1000;9920;12;3;es", true));
+		Assert.Equal("params:1000;9920;12;3;es", EstadoJuego.DecryptData(line, true));
+		Assert.Null(EstadoJuego.DecryptData(null, true));
+	}
+
+	[Fact]
+	public void ServerActionsRunOneAtATime()
+	{
+		Player.Start();
+		int first = 0, second = 0;
+		Game.addActionToServerQueue(delegate { first++; });
+		Game.addActionToServerQueue(delegate { second++; });
+		Run("wait 1");
+		Assert.Equal(1, first);
+		Assert.Equal(0, second);
+		Game.unlockServerLock();
+		Run("wait 1");
+		Assert.Equal(1, second);
 	}
 }
