@@ -890,7 +890,7 @@ public class Server : object
 		
 		if(fileServerLoadFailed)
 		{
-			File.Copy(rutaServerCall, Application.persistentDataPath + "/worch007.txt", true);
+			File.Copy(Application.persistentDataPath + "/worch007b.txt", rutaServerCall, true);
 		}
 
 		if(signUpReq || loginReq || listOfMissingUserBalanceCalls.Count > 0 || listOfMissingLevelScoreCalls.Count > 0 || listOfMissingFBInfoCalls.Count > 0)

@@ -632,4 +632,15 @@ public class PlayerTests : IDisposable
 		Run("wait 1");
 		Assert.Equal(1, second);
 	}
+
+	[Fact]
+	public void AnUnreadableServerCallsFileIsDroppedAndTheStartGoesOn()
+	{
+		Directory.CreateDirectory(dataDir);
+		File.WriteAllText(Path.Combine(dataDir, "worch007.txt"), "not a saved call\n");
+		File.WriteAllText(Path.Combine(dataDir, "worch007b.txt"), "not a saved call\n");
+		Player.Start();
+		Assert.NotEqual(string.Empty, Game.getUserID());
+		Assert.False(File.Exists(Path.Combine(dataDir, "worch007.txt")));
+	}
 }
