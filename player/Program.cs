@@ -184,12 +184,18 @@ public static class Player
 			texts.Add(flag.sprite.name);
 		}
 		LevelButton level = c as LevelButton;
-		if (level != null) {
+		if (level != null && level.levelId >= 1000) {
+			string ink = level.fullAndClosedInkIcon.gameObject.activeSelf ? "full" : level.filledInkIcon.gameObject.activeSelf ? "some" : "none";
+			texts.Insert(0, "(level " + level.levelId + ", " + level.levelTypeIcon.sprite.name.Substring(level.levelTypeIcon.sprite.name.LastIndexOf('_') + 1) + ", ink " + ink + ")");
+		} else if (level != null) {
 			texts.Insert(0, "(level " + level.levelId + ")");
 		}
 		PackButton pack = c as PackButton;
-		if (pack != null) {
-			texts.Insert(0, "(pack " + pack.packId + (pack.letterIcon != null && pack.letterIcon.enabled ? ", open" : ", locked") + ")");
+		if (pack != null && pack.packId == -10) {
+			texts.Insert(0, "(arcade)");
+		} else if (pack != null) {
+			bool open = pack.letterIcon != null && pack.letterIcon.enabled;
+			texts.Insert(0, "(pack " + pack.packId + (open ? ", open, ink " + (int)(pack.letterIcon.GetComponent<Scrollbar>().size * 100) + "%" : ", locked") + ")");
 		}
 		return string.Join(" | ", texts);
 	}

@@ -231,7 +231,7 @@ public static class Scenes
 		langPrefab.AddComponent<LanguageButton>();
 		settings.langButtonPrefab = langPrefab;
 
-		DisplaySetting display = Obj("DisplaySetting", settingsObj.transform).AddComponent<DisplaySetting>();
+		DisplaySetting display = Obj("DisplaySetting", settingsPanel.transform).AddComponent<DisplaySetting>();
 		display.MenuFlag = Obj("MenuFlag", display.transform);
 		display.FlagActiveES = Obj("FlagES", display.transform);
 		display.FlagActiveEN = Obj("FlagEN", display.transform);

@@ -114,7 +114,7 @@ public class PlayerTests : IDisposable
 		Player.Start();
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 		string screen = Screen();
-		Assert.Contains("PackButton#0 (pack 1, open) | Animales", screen);
+		Assert.Contains("PackButton#0 (pack 1, open, ink 0%) | Animales", screen);
 		Assert.Contains("PackButton#1 (pack 2, locked) | Frutas | 3", screen);
 		Assert.Contains("[games server] signed up", Printed());
 		Assert.Contains("[tutorialMainMenu0]", screen);
@@ -126,8 +126,8 @@ public class PlayerTests : IDisposable
 		Player.Start();
 		Run("tap PackButton#0 clickOnPack");
 		string levels = Screen();
-		Assert.Contains("LevelButton#1 (level 1000) | Nivel 1 | Mejor tiempo   -", levels);
-		Assert.Contains("LevelButton#5 (level 1004) | Nivel 5", levels);
+		Assert.Contains("LevelButton#1 (level 1000, normal, ink none) | Nivel 1 | Mejor tiempo   -", levels);
+		Assert.Contains("LevelButton#5 (level 1004, normal, ink none) | Nivel 5", levels);
 		Run("tap LevelButton#0 clickOnLevel");
 		Assert.Contains("PackButton#3 (pack 4, locked) | Todo | 10", Screen());
 	}
@@ -147,7 +147,7 @@ public class PlayerTests : IDisposable
 		Assert.Equal(0, Game.getPencilsBalance());
 		Assert.Contains("title: Box explorer I", Screen());
 		Run("tap UIManager onTapOnCloseAchievement");
-		Assert.Contains("(pack 2, open) | Frutas", Screen());
+		Assert.Contains("(pack 2, open, ink 0%) | Frutas", Screen());
 	}
 
 	[Fact]
@@ -274,7 +274,7 @@ public class PlayerTests : IDisposable
 		Player.Start();
 		PlayFirstLevel();
 		Run("tap UIManager onTapOnQuitLevelCompleted", "tap UIManager onTapOnStory");
-		Assert.Contains("PackButton#0 (pack -10", Screen());
+		Assert.Contains("PackButton#0 (arcade)", Screen());
 		Run("tap TutorialController getClikFromCloseTutorial 1", "tap PackButton#0 clickOnPack", "tap LevelButton#2 clickOnLevel", "tap TutorialController getClikFromCloseTutorial 1");
 		Assert.Equal(EstadoJuego.MODE_ARCADE_LIVES, Game.getActualLevelUser());
 		string[] first = Words().getWords();
