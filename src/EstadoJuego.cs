@@ -483,7 +483,7 @@ public class EstadoJuego : MonoBehaviour
 	/// The longest word that a board of this size holds in one of the given directions: '1' at index
 	/// 0 or 4 runs along the rows' index, 1 or 5 along the columns', the others diagonally.
 	/// </summary>
-	public static int longestWordThatFits(int sizeH, int sizeV, string directions)
+	private static int longestWordThatFits(int sizeH, int sizeV, string directions)
 	{
 		int longest = 0;
 		for (int dir = 0; dir < directions.Length; dir++) {
@@ -500,7 +500,7 @@ public class EstadoJuego : MonoBehaviour
 	/// Picks up to count distinct words at random from the language's dictionaries of those
 	/// categories (all when null) that fit in longest letters, leaving out the excluded ones.
 	/// </summary>
-	public string[] pickWords(int[] categories, int count, int longest, string[] excluded)
+	private string[] pickWords(int[] categories, int count, int longest, string[] excluded)
 	{
 		List<string> candidates = new List<string>();
 		foreach (DiccionarioPalabra d in dictionaries) {

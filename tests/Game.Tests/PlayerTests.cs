@@ -596,9 +596,12 @@ public class PlayerTests : IDisposable
 	public void WordsFitTheBoardInItsDirectionsAndArcadeLeavesOutTheFoundOnes()
 	{
 		Player.Start();
-		Assert.Equal(5, EstadoJuego.longestWordThatFits(8, 5, "10000000"));
-		Assert.Equal(8, EstadoJuego.longestWordThatFits(8, 5, "01000000"));
-		Assert.Equal(5, EstadoJuego.longestWordThatFits(8, 5, "00010001"));
+		Game.setQuickMode("normal", 10, 4, 50, "10000000");
+		Assert.All(Game.generateWordsForLevel(-1), w => Assert.True(w.Length <= 4));
+		Game.setQuickMode("normal", 10, 4, 50, "01000000");
+		Assert.Contains(Game.generateWordsForLevel(-1), w => w.Length > 4);
+		Game.setQuickMode("normal", 10, 4, 50, "00010001");
+		Assert.All(Game.generateWordsForLevel(-1), w => Assert.True(w.Length <= 4));
 		string[] level = Game.generateWordsForLevel(2002);
 		Assert.Equal(5, level.Distinct().Count());
 		string[] found = Game.generateWordsForArcade(100, 5, 5, new string[0]);
