@@ -108,13 +108,10 @@ public class EstadoJuego : MonoBehaviour
 				server.SaveServerCalls();
 			});
 		}
-		if (socialConnectPending) {
-			GameObject list = GameObject.FindGameObjectWithTag("ScrollList");
-			if (list != null) {
-				socialConnectPending = false;
-				List<AchievementLocal> unlocked = achievements.googleProcessAchievementAccordingToServerStatus();
-				((CreateScrollList)list.GetComponent(typeof(CreateScrollList))).clickOnSocialConnect(unlocked ?? new List<AchievementLocal>());
-			}
+		if (socialConnectPending && getScrollList() != null) {
+			socialConnectPending = false;
+			List<AchievementLocal> unlocked = achievements.googleProcessAchievementAccordingToServerStatus();
+			getScrollList().clickOnSocialConnect(unlocked ?? new List<AchievementLocal>());
 		}
 		// One server action at a time: the next starts once the last one unlocks.
 		if (!serverLocked && serverQueue.Count > 0) {
@@ -877,13 +874,21 @@ public class EstadoJuego : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The main menu's list, when the main menu is the scene loaded.
+	/// </summary>
+	private static CreateScrollList getScrollList()
+	{
+		GameObject list = GameObject.FindGameObjectWithTag("ScrollList");
+		return list == null ? null : (CreateScrollList)list.GetComponent(typeof(CreateScrollList));
+	}
+
+	/// <summary>
 	/// Shows the new balances on the screen that is loaded, and the shop lists again when asked.
 	/// </summary>
 	private void refreshBalances(bool shops)
 	{
-		GameObject list = GameObject.FindGameObjectWithTag("ScrollList");
-		if (list != null) {
-			CreateScrollList scrollList = (CreateScrollList)list.GetComponent(typeof(CreateScrollList));
+		CreateScrollList scrollList = getScrollList();
+		if (scrollList != null) {
 			scrollList.updateMainMenuBalances();
 			if (shops) {
 				scrollList.updateShopList();
@@ -1399,9 +1404,8 @@ public class EstadoJuego : MonoBehaviour
 	/// </summary>
 	public void setVideoForCoinsReady()
 	{
-		GameObject list = GameObject.FindGameObjectWithTag("ScrollList");
-		if (list != null && underDailyVideoLimit()) {
-			((CreateScrollList)list.GetComponent(typeof(CreateScrollList))).enableButtonForAds();
+		if (getScrollList() != null && underDailyVideoLimit()) {
+			getScrollList().enableButtonForAds();
 		}
 	}
 
@@ -1409,9 +1413,8 @@ public class EstadoJuego : MonoBehaviour
 	{
 		usuario.incrementVideoAdsShownToday(1);
 		setUserSaveReq();
-		GameObject list = GameObject.FindGameObjectWithTag("ScrollList");
-		if (list != null && !underDailyVideoLimit()) {
-			((CreateScrollList)list.GetComponent(typeof(CreateScrollList))).disableButtonForAds();
+		if (getScrollList() != null && !underDailyVideoLimit()) {
+			getScrollList().disableButtonForAds();
 		}
 	}
 
