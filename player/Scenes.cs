@@ -137,6 +137,16 @@ public static class Scenes
 		return shop;
 	}
 
+	/// <summary>The achievement pop-up, the same in both scenes.</summary>
+	private static GameObject AchievementPopUp(Transform canvas)
+	{
+		GameObject panel = Panel("AchievementPopUp", canvas, true, "txt_achievement_unlocked");
+		AchievementUnlockedPopUp popUp = panel.AddComponent<AchievementUnlockedPopUp>();
+		popUp.title = Label("title", panel.transform);
+		popUp.achievementIcon = Img("icon", panel.transform);
+		return panel;
+	}
+
 	private static TutorialController Tutorial(Transform parent, params string[] overlays)
 	{
 		GameObject go = Obj("Tutorial", parent);
@@ -186,10 +196,7 @@ public static class Scenes
 		list.greyMask = Obj("GreyMask", canvas);
 		list.greyMaskSmall = Panel("SignInMask", canvas, true, "txt_sign_in_to_see");
 		list.noWorchysPopUp = Panel("NotEnoughPencilsPopUp", canvas, true, "txt_not_enough_pencils");
-		list.achievementUnlockedPanel = Panel("AchievementPopUp", canvas, true, "txt_achievement_unlocked");
-		AchievementUnlockedPopUp achPopUp = list.achievementUnlockedPanel.AddComponent<AchievementUnlockedPopUp>();
-		achPopUp.title = Label("title", list.achievementUnlockedPanel.transform);
-		achPopUp.achievementIcon = Img("icon", list.achievementUnlockedPanel.transform);
+		list.achievementUnlockedPanel = AchievementPopUp(canvas);
 
 		list.packButton = PackButtonPrefab("PackButton", prefabs).gameObject;
 		list.packArcadeButton = PackButtonPrefab("ArcadeButton", prefabs).gameObject;
@@ -327,10 +334,7 @@ public static class Scenes
 		shop.scrollView = board.shopMenuPanel.AddComponent<ScrollRect>();
 		shop.contentPanelShop = Obj("ShopList", board.shopMenuPanel.transform);
 		board.rateUsPanel = Panel("RateUsPopUp", canvas, true, "txt_rate_us_title");
-		board.achievementUnlockedPanel = Panel("AchievementPopUp", canvas, true, "txt_achievement_unlocked");
-		AchievementUnlockedPopUp achPopUp = board.achievementUnlockedPanel.AddComponent<AchievementUnlockedPopUp>();
-		achPopUp.title = Label("title", board.achievementUnlockedPanel.transform);
-		achPopUp.achievementIcon = Img("icon", board.achievementUnlockedPanel.transform);
+		board.achievementUnlockedPanel = AchievementPopUp(canvas);
 		board.letterUnlockedPanel = Panel("LetterPopUp", canvas, true, "txt_letter_unlocked");
 		LetterUnlockedPopUp letterPopUp = board.letterUnlockedPanel.AddComponent<LetterUnlockedPopUp>();
 		letterPopUp.letterIcon = Img("letter", board.letterUnlockedPanel.transform);
