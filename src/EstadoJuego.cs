@@ -124,9 +124,6 @@ public class EstadoJuego : MonoBehaviour
 	{
 		server = new Server();
 		server.init();
-		addActionToServerQueue(delegate {
-			server.checkForMissedCalls();
-		});
 		if (usuario.get_user_id() == string.Empty) {
 			addActionToServerQueue(delegate {
 				server.serverUserSignUp();
@@ -136,6 +133,9 @@ public class EstadoJuego : MonoBehaviour
 				server.serverUserLogin(usuario.get_user_id(), usuario.get_user_password());
 			});
 		}
+		addActionToServerQueue(delegate {
+			server.checkForMissedCalls();
+		});
 		ads = new AdsFyber();
 		ads.init();
 		StartScript.startScript.setEstadoJuegoReady();

@@ -636,11 +636,11 @@ public class Server : object
 					coinsValue += int.Parse(paramModify[1]);
 					pencilsValue += int.Parse(paramModify[2]);
 
-					if(paramModify[2] != string.Empty && submitPackagesValue != string.Empty)
+					if(paramModify[3] != string.Empty && submitPackagesValue != string.Empty)
 					{
 						submitPackagesValue = submitPackagesValue + ";";
 					}
-					for(int i=2;i<paramModify.Length;++i)
+					for(int i=3;i<paramModify.Length;++i)
 					{
 						if(paramModify[i] != string.Empty)
 						{
@@ -884,13 +884,14 @@ public class Server : object
 		{
 			Debug.Log("Exception saving server: " + e.Message);
 			File.Delete(rutaServerCall);
-			fileServerLoadFailed = true;
-			LoadServerCalls();
-		}
-		
-		if(fileServerLoadFailed)
-		{
-			File.Copy(Application.persistentDataPath + "/worch007b.txt", rutaServerCall, true);
+			if(!fileServerLoadFailed && File.Exists(Application.persistentDataPath + "/worch007b.txt"))
+			{
+				fileServerLoadFailed = true;
+				File.Copy(Application.persistentDataPath + "/worch007b.txt", rutaServerCall, true);
+				LoadServerCalls();
+				fileServerLoadFailed = false;
+				return;
+			}
 		}
 
 		if(signUpReq || loginReq || listOfMissingUserBalanceCalls.Count > 0 || listOfMissingLevelScoreCalls.Count > 0 || listOfMissingFBInfoCalls.Count > 0)

@@ -483,7 +483,7 @@ public class PlayerTests : IDisposable
 		Environment.SetEnvironmentVariable("GAME_OFFLINE", "1");
 		Player.Start();
 		PlayFirstLevel();
-		Run("wait 1");
+		Run("tap UIManager onTapOnFacebookShareOnLevelComplete", "wait 1");
 		string calls = File.ReadAllText(Path.Combine(dataDir, "worch007.txt"));
 		Assert.DoesNotContain("signup", calls);
 		Assert.Equal("{", EstadoJuego.DecryptData(calls.Split('\n')[0].Trim(), true));
@@ -491,13 +491,20 @@ public class PlayerTests : IDisposable
 		Environment.SetEnvironmentVariable("GAME_OFFLINE", null);
 		Player.Start();
 		Run("wait 1");
-		Assert.False(File.Exists(Path.Combine(dataDir, "worch007.txt")));
+		Assert.Empty(File.ReadAllText(Path.Combine(dataDir, "worch007.txt")));
 		Assert.NotEqual(string.Empty, Game.getUserID());
 		string server = File.ReadAllText(Path.Combine(dataDir, "games-server.json"));
 		Assert.Contains("\"levelID\": \"1000\"", server);
 		Assert.Contains("\"pencilsBalance\": \"3\"", server);
+		Assert.Contains("\"playerID\": \"" + Game.getUserID() + "\",\n        \"version\"", Regex.Split(server, "\"fbInfo\"")[1]);
+		Environment.SetEnvironmentVariable("GAME_OFFLINE", "1");
+		Player.Start();
+		Run("tap PackButton#2 clickOnPack");
+		Environment.SetEnvironmentVariable("GAME_OFFLINE", null);
 		Player.Start();
 		Assert.Contains("[games server] logged in " + Game.getUserID(), Printed());
+		server = File.ReadAllText(Path.Combine(dataDir, "games-server.json"));
+		Assert.Contains("\"pencilsBalance\": 0,\n        \"packagesBalance\": \"2\"", server);
 	}
 
 	[Fact]
@@ -641,9 +648,14 @@ public class PlayerTests : IDisposable
 	{
 		Directory.CreateDirectory(dataDir);
 		File.WriteAllText(Path.Combine(dataDir, "worch007.txt"), "not a saved call\n");
-		File.WriteAllText(Path.Combine(dataDir, "worch007b.txt"), "not a saved call\n");
 		Player.Start();
 		Assert.NotEqual(string.Empty, Game.getUserID());
+		Assert.False(File.Exists(Path.Combine(dataDir, "worch007.txt")));
+		File.WriteAllText(Path.Combine(dataDir, "worch007.txt"), "not a saved call\n");
+		File.WriteAllLines(Path.Combine(dataDir, "worch007b.txt"), new[] { "{", "object:levelscore", "action:submit", "params:1004;500;40;2;es", "}" }.Select(l => EstadoJuego.EncryptData(l, true)));
+		Player.Start();
+		Run("wait 1");
+		Assert.Single(Regex.Matches(File.ReadAllText(Path.Combine(dataDir, "games-server.json")), "\"levelID\": \"1004\""));
 		Assert.False(File.Exists(Path.Combine(dataDir, "worch007.txt")));
 	}
 }
