@@ -104,15 +104,9 @@ public class BoardLetter : MonoBehaviour
 		this.runHintPowerUp();
 	}
 
-	/// <summary>
-	/// isBlinking is cleared as soon as the animation starts, so isHintActive is false during
-	/// playback and OnEnable does not restart a hint that was already played.
-	/// </summary>
 	private void runHintPowerUp()
 	{
 		LetterAnim.Play("HintAnimation", 0, 0f);
-
-        this.isBlinking = false;
 	}
 
     public void stopHintPowerUpNow()

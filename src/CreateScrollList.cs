@@ -101,6 +101,7 @@ public class CreateScrollList : MonoBehaviour
 					}
 
 				}
+				((UIManager)GameObject.FindGameObjectWithTag ("UIManager").GetComponent (typeof(UIManager))).setScreen (EstadoJuego.estadojuego.getActualLevelUser () == -1 ? "quick" : "levels");
 			}  
 			
 			

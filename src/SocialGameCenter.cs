@@ -100,16 +100,7 @@ public class SocialGameCenter {
 			}
 			tmpAch.Unlocked = true;
 		}
-		// The stored string is "unlocked;local;server". It is written before ServerProgress is
-		// set, so it holds the value from before this load.
 		if (achievement != null) {
-			if (tmpAch.Unlocked) {
-				PreviewLabs.PlayerPrefs.SetString ("ACHIEVEMENTS_" + tmpAch.AchievementID,
-				                       "1;" + tmpAch.LocalProgress + ";" + tmpAch.ServerProgress);
-			} else {
-				PreviewLabs.PlayerPrefs.SetString ("ACHIEVEMENTS_" + tmpAch.AchievementID,
-				                       "0;" + tmpAch.LocalProgress + ";" + tmpAch.ServerProgress);
-			}
 			// Casting truncates the fraction; for example, 99.9 becomes 99.
 			tmpAch.ServerProgress = (int)achievement.percentCompleted;
 			tmpAch.LocalProgress = tmpAch.ServerProgress;

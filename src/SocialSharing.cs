@@ -36,8 +36,7 @@ public class SocialSharing : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Only score, letter and achievement are replayed. FacebookShareArcadeScore also sets "score",
-	/// so after a login it is replaced by the level-score share.
+	/// Repeats the share that started the login.
 	/// </summary>
 	private void OnLoggedIn()
 	{
@@ -46,6 +45,9 @@ public class SocialSharing : MonoBehaviour
 		{
 		case "score":
 			FacebookShareLevelScore();
+			break;
+		case "arcade":
+			FacebookShareArcadeScore();
 			break;
 		case "letter":
 			FacebookShareLetterUnlocked();
@@ -138,7 +140,7 @@ public class SocialSharing : MonoBehaviour
 	/// </summary>
 	public void FacebookShareArcadeScore()
 	{
-		socialAction = "score";
+		socialAction = "arcade";
 		string title = EstadoJuego.estadojuego.getDisplayVariableLanguage ("txt_share_arcade_complete_title");
 		string desc = EstadoJuego.estadojuego.getDisplayVariableLanguage ("txt_share_arcade_complete_body");
 		

@@ -213,17 +213,19 @@ public class PlayerTests : IDisposable
 	{
 		Player.Start();
 		TutorialIntoFirstLevel();
-		Run("tap PowerUp#1 clickOnPpowerUp");
+		Run("tap PowerUp#1 clickOnPpowerUp", "tap PowerUp#1 clickOnPpowerUp");
 		Assert.Equal(80, Game.getCoinsBalance());
-		Assert.Contains(EngineHost.AllObjects(), go => go.GetComponent<BoardLetter>() != null && go.GetComponent<Animator>().playing == "HintAnimation");
 		Run("tap PowerUp#0 clickOnPpowerUp");
 		Assert.Equal(50, Game.getCoinsBalance());
 		string before = Grid();
-		Run("tap PowerUp#2 clickOnPpowerUp", "tap PowerUp#2 clickOnPpowerUp", "tap PowerUp#2 clickOnPpowerUp", "tap PowerUp#2 clickOnPpowerUp");
-		Assert.Equal(10, Game.getCoinsBalance());
+		for (int i = 0; i < 5; i++) {
+			Run("tap PowerUp#2 clickOnPpowerUp");
+		}
+		Assert.Equal(0, Game.getCoinsBalance());
 		Assert.NotEqual(before, Grid());
-		Run("tap PowerUp#1 clickOnPpowerUp");
-		Assert.Equal(10, Game.getCoinsBalance());
+		Assert.Contains(EngineHost.AllObjects(), go => go.GetComponent<BoardLetter>() != null && go.GetComponent<Animator>().playing == "HintAnimation");
+		Run("tap PowerUp#2 clickOnPpowerUp");
+		Assert.Equal(0, Game.getCoinsBalance());
 		Assert.Contains("[ShopPopUp]", Screen());
 	}
 
@@ -288,6 +290,8 @@ public class PlayerTests : IDisposable
 		Assert.Contains("time: 3", end);
 		Assert.Contains("txt_best_time", end);
 		Assert.True(Game.getNextTimeForArcade() > DateTime.UtcNow.AddMinutes(59));
+		Run("tap UIManager onTapOnFacebookShareOnArcadeComplete");
+		Assert.Contains("[facebook] feed post: Arcade terminado! | Un juego de sopa de letras | He encontrado ", Printed());
 		Run("tap UIManager onTapOnQuitLevelCompleted", "tap LevelButton#2 clickOnLevel");
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 		Assert.Contains("Siguiente partida en", Screen());
@@ -324,6 +328,8 @@ public class PlayerTests : IDisposable
 		Run("tap UIManager getClickFromLeaderboard", "tap AchievementButton#0 clickOnAchievement");
 		Assert.Contains("[games service] leaderboard shown", Printed());
 		Assert.Contains("[games service] achievements shown", Printed());
+		Player.Start();
+		Assert.Equal(4, Game.getListOfAchievementsInOrder().First(a => a.Name == "Detective I").LocalProgress);
 	}
 
 	[Fact]
@@ -473,7 +479,11 @@ public class PlayerTests : IDisposable
 		Assert.Contains("[PausePopUp]", Screen());
 		Run("back");
 		Assert.DoesNotContain("[PausePopUp]", Screen());
-		Run("back", "tap UIManager onTapOnQuitPause", "back", "tap UIManager onTapOnYesOnExitPopUp");
+		Run("back", "tap UIManager onTapOnQuitPause", "tap TutorialController getClikFromCloseTutorial 1", "tap PackButton#1 clickOnPack", "tap LevelButton#1 clickOnLevel",
+			"tap TutorialController getClikFromCloseTutorial 1", "back", "tap UIManager onTapOnQuitPause", "back");
+		Assert.Contains("[PackList]", Screen());
+		Assert.DoesNotContain("[ExitPopUp]", Screen());
+		Run("back", "tap UIManager onTapOnYesOnExitPopUp");
 		Assert.True(EngineHost.quitRequested);
 	}
 
