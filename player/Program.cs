@@ -17,6 +17,7 @@ public static class Player
   show                                 print the screen: pop-ups, panels, texts, balances, the board
   tap <Type>[#n] <method> [args...]    call what a button calls: a method of the n-th active object (from 0)
                                        of that component, e.g. tap UIManager onTapOnStory, tap PackButton#1 clickOnPack
+                                       (not the game state EstadoJuego, nor the engine's or stand-ins' components)
   swipe <row> <col> <row> <col>        press on the first board cell, pass over the line to the last, release
   back                                 press the back key
   wait <seconds>                       let the game run
@@ -135,6 +136,9 @@ public static class Player
 			return "no active " + words[1];
 		}
 		Component c = found[index];
+		if (c is EstadoJuego || c.GetType().Namespace != null) {
+			return "tap reaches the game's buttons only, not " + target[0];
+		}
 		string[] args = words.Skip(3).ToArray();
 		MethodInfo method = c.GetType().GetMethods().FirstOrDefault(m => m.Name == words[2] && m.GetParameters().Length == args.Length);
 		if (method == null) {

@@ -949,7 +949,8 @@ public class EstadoJuego : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The reminder to come back and play, a day after the last start.
+	/// The reminder to come back and play, scheduled when notifications are switched on, the
+	/// settings' notificationHours later.
 	/// </summary>
 	public void enableNotifications()
 	{
@@ -1308,7 +1309,7 @@ public class EstadoJuego : MonoBehaviour
 	private static byte[] keyBytes(bool useHashing)
 	{
 		byte[] key = Encoding.UTF8.GetBytes(SECRET);
-		return useHashing ? SHA256.HashData(key) : key;
+		return useHashing ? SHA256.Create().ComputeHash(key) : key;
 	}
 
 	/// <summary>
@@ -1323,7 +1324,8 @@ public class EstadoJuego : MonoBehaviour
 		using (Aes aes = Aes.Create()) {
 			aes.Key = keyBytes(useHashing);
 			aes.GenerateIV();
-			byte[] cipher = aes.EncryptCbc(Encoding.UTF8.GetBytes(toEncrypt), aes.IV);
+			byte[] plain = Encoding.UTF8.GetBytes(toEncrypt);
+			byte[] cipher = aes.CreateEncryptor().TransformFinalBlock(plain, 0, plain.Length);
 			byte[] all = new byte[aes.IV.Length + cipher.Length];
 			aes.IV.CopyTo(all, 0);
 			cipher.CopyTo(all, aes.IV.Length);
@@ -1341,9 +1343,8 @@ public class EstadoJuego : MonoBehaviour
 			aes.Key = keyBytes(useHashing);
 			byte[] iv = new byte[16];
 			Array.Copy(all, iv, 16);
-			byte[] cipher = new byte[all.Length - 16];
-			Array.Copy(all, 16, cipher, 0, cipher.Length);
-			return Encoding.UTF8.GetString(aes.DecryptCbc(cipher, iv));
+			aes.IV = iv;
+			return Encoding.UTF8.GetString(aes.CreateDecryptor().TransformFinalBlock(all, 16, all.Length - 16));
 		}
 	}
 

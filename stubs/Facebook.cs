@@ -11,12 +11,10 @@ public delegate void FacebookDelegate(FBResult result);
 public class FBResult
 {
 	public string Text { get; private set; }
-	public string Error { get; private set; }
 
-	public FBResult(string text, string error = null)
+	public FBResult(string text)
 	{
 		Text = text;
-		Error = error;
 	}
 }
 
@@ -38,7 +36,7 @@ public static class FB
 		UserId = IsLoggedIn ? "100000000000001" : string.Empty;
 		EngineHost.Print("[facebook] login " + (IsLoggedIn ? "accepted" : "refused"));
 		if (callback != null) {
-			callback(IsLoggedIn ? new FBResult("{\"access_token\":\"stand-in\"}") : new FBResult(string.Empty, "refused"));
+			callback(IsLoggedIn ? new FBResult("{\"access_token\":\"stand-in\"}") : new FBResult(string.Empty));
 		}
 	}
 
@@ -53,7 +51,7 @@ public static class FB
 	public static void API(string query, Facebook.HttpMethod method, FacebookDelegate callback, Dictionary<string, string> formData)
 	{
 		if (!IsLoggedIn) {
-			callback(new FBResult(string.Empty, "not logged in"));
+			callback(new FBResult(string.Empty));
 			return;
 		}
 		callback(new FBResult("{\"id\":\"" + UserId + "\",\"name\":\"Stand-in Player\",\"email\":\"player@example.org\",\"gender\":\"female\"}"));
@@ -64,9 +62,7 @@ namespace Facebook
 {
 	public enum HttpMethod
 	{
-		GET,
-		POST,
-		DELETE
+		GET
 	}
 }
 

@@ -1,14 +1,10 @@
-// Stand-in for the analytics plug-in. Not the analytics service: it records the hits of the run.
-using System.Collections.Generic;
-
+// Stand-in for the analytics plug-in. Not the analytics service: it sends nothing.
 public class GoogleAnalyticsV4
 {
 	public static GoogleAnalyticsV4 instance = new GoogleAnalyticsV4();
-	public List<string> hits = new List<string>();
 
 	public void StartSession()
 	{
-		hits.Add("session");
 	}
 
 	public void DispatchHits()
@@ -17,11 +13,9 @@ public class GoogleAnalyticsV4
 
 	public void LogScreen(string title)
 	{
-		hits.Add("screen " + title);
 	}
 
 	public void LogEvent(string eventCategory, string eventAction, string eventLabel, long value)
 	{
-		hits.Add("event " + eventCategory + "/" + eventAction + "/" + eventLabel);
 	}
 }

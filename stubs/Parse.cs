@@ -106,7 +106,6 @@ namespace Parse
 		}
 
 		public object this[string key] {
-			get { return values[key]; }
 			set { values[key] = value; }
 		}
 

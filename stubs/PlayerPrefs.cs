@@ -33,9 +33,6 @@ namespace PreviewLabs
 							case "i":
 								values[key] = int.Parse(value);
 								break;
-							case "f":
-								values[key] = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
-								break;
 							default:
 								values[key] = value;
 								break;
@@ -51,21 +48,9 @@ namespace PreviewLabs
 		{
 			List<string> lines = new List<string>();
 			foreach (KeyValuePair<string, object> kv in Values) {
-				string type = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
-				string value = kv.Value is float ? ((float)kv.Value).ToString(System.Globalization.CultureInfo.InvariantCulture) : kv.Value.ToString();
-				lines.Add(type + "\t" + Uri.EscapeDataString(kv.Key) + "\t" + Uri.EscapeDataString(value));
+				lines.Add((kv.Value is int ? "i" : "s") + "\t" + Uri.EscapeDataString(kv.Key) + "\t" + Uri.EscapeDataString(kv.Value.ToString()));
 			}
 			File.WriteAllLines(FilePath, lines);
-		}
-
-		public static bool HasKey(string key)
-		{
-			return Values.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key)
-		{
-			Values.Remove(key);
 		}
 
 		public static void SetString(string key, string value)

@@ -14,9 +14,7 @@ namespace UnityEngine.SocialPlatforms
 {
 	public enum TimeScope
 	{
-		Today,
-		Week,
-		AllTime
+		Today
 	}
 
 	public interface ILocalUser
@@ -48,7 +46,6 @@ namespace UnityEngine.SocialPlatforms
 	public interface IScore
 	{
 		int rank { get; }
-		long value { get; }
 	}
 }
 
@@ -112,7 +109,6 @@ namespace UnityEngine
 		private class Score : IScore
 		{
 			public int rank { get; set; }
-			public long value { get; set; }
 		}
 
 		private static Player player = new Player();
@@ -185,7 +181,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>An incremental achievement adds the steps; an unlockable one keeps the highest percentage.</summary>
-		public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
+		internal static void ReportProgress(string achievementID, double progress, Action<bool> callback)
 		{
 			Achievement a = null;
 			bool ok = player.signedIn && Known().TryGetValue(achievementID, out a);
@@ -213,7 +209,7 @@ namespace UnityEngine
 		{
 			long best;
 			Known();
-			callback(player.signedIn && scores.TryGetValue(board, out best) ? new IScore[] { new Score { rank = 1, value = best } } : new IScore[0]);
+			callback(player.signedIn && scores.TryGetValue(board, out best) ? new IScore[] { new Score { rank = 1 } } : new IScore[0]);
 		}
 
 		public static void ShowAchievementsUI()

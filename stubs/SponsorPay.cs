@@ -26,15 +26,12 @@ namespace SponsorPay
 
 	public class RequestError
 	{
-		public string Type;
-		public string Message;
 	}
 
 	public class SuccessfulCurrencyResponse
 	{
 		public double DeltaOfCoins;
 		public string CurrencyName;
-		public string LatestTransactionId;
 	}
 
 	public class SponsorPayPlugin
@@ -103,7 +100,7 @@ namespace SponsorPay
 				OnBrandEngageResultReceived?.Invoke(finished ? "CLOSE_FINISHED" : "CLOSE_ABORTED");
 				if (finished) {
 					string coins = Environment.GetEnvironmentVariable("GAME_AD_COINS");
-					OnSuccessfulCurrencyRequestReceived?.Invoke(new SuccessfulCurrencyResponse { CurrencyName = currency, DeltaOfCoins = string.IsNullOrEmpty(coins) ? 10 : double.Parse(coins), LatestTransactionId = Guid.NewGuid().ToString() });
+					OnSuccessfulCurrencyRequestReceived?.Invoke(new SuccessfulCurrencyResponse { CurrencyName = currency, DeltaOfCoins = string.IsNullOrEmpty(coins) ? 10 : double.Parse(coins) });
 				}
 			});
 		}

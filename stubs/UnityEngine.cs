@@ -51,7 +51,6 @@ namespace UnityEngine
 			pendingScene = null;
 			loadedScene = string.Empty;
 			quitRequested = false;
-			Time.time = 0;
 			Time.timeSinceLevelLoad = 0;
 		}
 
@@ -82,7 +81,6 @@ namespace UnityEngine
 		public static void RunFrame(float deltaTime)
 		{
 			Time.deltaTime = deltaTime;
-			Time.time += deltaTime;
 			Time.timeSinceLevelLoad += deltaTime;
 			foreach (MonoBehaviour mb in new List<MonoBehaviour>(behaviours)) {
 				if (!mb.destroyed && !mb.started && mb.isActiveAndEnabled) {
@@ -120,7 +118,7 @@ namespace UnityEngine
 		{
 			Action builder;
 			if (!scenes.TryGetValue(sceneName, out builder)) {
-				Debug.LogError("Scene not registered: " + sceneName);
+				Print("[error] Scene not registered: " + sceneName);
 				return;
 			}
 			foreach (GameObject go in new List<GameObject>(objects)) {
@@ -383,11 +381,6 @@ namespace UnityEngine
 			return (T)EngineHost.Clone(original);
 		}
 
-		public static Object Instantiate(Object original)
-		{
-			return EngineHost.Clone(original);
-		}
-
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? ((Component)target).gameObject;
@@ -397,11 +390,6 @@ namespace UnityEngine
 			}
 			root.gameObject.keep = true;
 		}
-
-		public override string ToString()
-		{
-			return name;
-		}
 	}
 
 	public sealed class GameObject : Object
@@ -410,10 +398,6 @@ namespace UnityEngine
 		internal bool activeSelfFlag = true;
 		internal bool keep;
 		public string tag = "Untagged";
-
-		public GameObject() : this("New Game Object")
-		{
-		}
 
 		public GameObject(string objectName) : this(objectName, true)
 		{
@@ -430,10 +414,6 @@ namespace UnityEngine
 
 		public Transform transform {
 			get { return (Transform)components[0]; }
-		}
-
-		public GameObject gameObject {
-			get { return this; }
 		}
 
 		public bool activeSelf {
@@ -552,10 +532,6 @@ namespace UnityEngine
 			get { return gameObject.transform; }
 		}
 
-		public string tag {
-			get { return gameObject.tag; }
-		}
-
 		public override string name {
 			get { return gameObject.name; }
 			set { gameObject.name = value; }
@@ -569,11 +545,6 @@ namespace UnityEngine
 		public Component GetComponent(Type componentType)
 		{
 			return gameObject.GetComponent(componentType);
-		}
-
-		public Component GetComponent(string typeName)
-		{
-			return gameObject.GetComponent(typeName);
 		}
 
 		public T[] GetComponents<T>()
@@ -594,7 +565,6 @@ namespace UnityEngine
 		public Vector3 localPosition;
 		public Vector3 position;
 		public Vector3 localScale = new Vector3(1, 1, 1);
-		public Vector3 eulerAngles;
 
 		public Transform parent {
 			get { return parentT; }
@@ -602,16 +572,6 @@ namespace UnityEngine
 
 		public int childCount {
 			get { return children.Count; }
-		}
-
-		public Transform GetChild(int index)
-		{
-			return children[index];
-		}
-
-		public void SetParent(Transform newParent)
-		{
-			SetParent(newParent, true);
 		}
 
 		public void SetParent(Transform newParent, bool worldPositionStays)
@@ -629,9 +589,9 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>Nothing is drawn, so nothing turns.</summary>
 		public void Rotate(float x, float y, float z)
 		{
-			eulerAngles = new Vector3(eulerAngles.x + x, eulerAngles.y + y, (eulerAngles.z + z) % 360f);
 		}
 
 		public IEnumerator GetEnumerator()
@@ -649,7 +609,7 @@ namespace UnityEngine
 		public Vector2 offsetMax;
 
 		public Rect rect {
-			get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); }
+			get { return new Rect(sizeDelta.x, sizeDelta.y); }
 		}
 	}
 
@@ -702,16 +662,14 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public bool loop;
-		public bool isPlaying;
 
+		/// <summary>Nothing is heard.</summary>
 		public void Play()
 		{
-			isPlaying = true;
 		}
 
 		public void Stop()
 		{
-			isPlaying = false;
 		}
 	}
 
@@ -740,11 +698,6 @@ namespace UnityEngine
 		{
 			return new Vector3(v.x, v.y, 0);
 		}
-
-		public static implicit operator Vector2(Vector3 v)
-		{
-			return new Vector2(v.x, v.y);
-		}
 	}
 
 	public struct Vector3
@@ -763,15 +716,11 @@ namespace UnityEngine
 
 	public struct Rect
 	{
-		public float x;
-		public float y;
 		public float width;
 		public float height;
 
-		public Rect(float x, float y, float width, float height)
+		public Rect(float width, float height)
 		{
-			this.x = x;
-			this.y = y;
 			this.width = width;
 			this.height = height;
 		}
@@ -790,10 +739,6 @@ namespace UnityEngine
 			this.g = g;
 			this.b = b;
 			this.a = a;
-		}
-
-		public static Color white {
-			get { return new Color(1, 1, 1, 1); }
 		}
 	}
 
@@ -820,7 +765,6 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None,
 		Escape
 	}
 
@@ -835,7 +779,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime;
-		public static float time;
 		public static float timeSinceLevelLoad;
 	}
 
@@ -854,11 +797,6 @@ namespace UnityEngine
 		public static int Range(int min, int max)
 		{
 			return max <= min ? min : generator.Next(min, max);
-		}
-
-		public static float Range(float min, float max)
-		{
-			return min + (float)generator.NextDouble() * (max - min);
 		}
 	}
 
@@ -897,11 +835,6 @@ namespace UnityEngine
 			if (Environment.GetEnvironmentVariable("GAME_DEBUG") == "1") {
 				Console.Error.WriteLine(message);
 			}
-		}
-
-		public static void LogError(object message)
-		{
-			EngineHost.Print("[error] " + message);
 		}
 	}
 
@@ -983,7 +916,7 @@ namespace UnityEngine.UI
 
 	public class Graphic : MonoBehaviour
 	{
-		public Color color = Color.white;
+		public Color color = new Color(1, 1, 1, 1);
 
 		public bool IsActive()
 		{

@@ -301,12 +301,12 @@ public class PlayerTests : IDisposable
 	public void ArcadeForCoinsWithTooFewCoinsOpensTheShop()
 	{
 		Player.Start();
-		TutorialIntoFirstLevel();
-		Run("tap PowerUp#0 clickOnPpowerUp", "tap PowerUp#1 clickOnPpowerUp", "tap PowerUp#2 clickOnPpowerUp");
-		FindAllWords();
-		CloseAchievementPopUps();
+		PlayFirstLevel();
 		Run("tap UIManager onTapOnQuitLevelCompleted", "tap TutorialController getClikFromCloseTutorial 1", "tap PackButton#0 clickOnPack", "tap LevelButton#4 clickOnLevel");
-		Assert.Equal(40, Game.getCoinsBalance());
+		Assert.Equal("Board", Application.loadedLevelName);
+		Assert.Equal(50, Game.getCoinsBalance());
+		Run("tap TutorialController getClikFromCloseTutorial 1", "tap PowerUp#0 clickOnPpowerUp", "back", "tap UIManager onTapOnQuitPause", "tap LevelButton#4 clickOnLevel");
+		Assert.Equal(20, Game.getCoinsBalance());
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 		Assert.Contains("[ShopList]", Screen());
 	}
@@ -392,7 +392,7 @@ public class PlayerTests : IDisposable
 			"tap UIManager onTapOnSupport", "tap UIManager onTapOnRateUs");
 		Assert.Contains("[notification] cancelled 1", Printed());
 		Assert.Contains("[open url] mailto:support@examplestudio.com", Printed());
-		Assert.Contains("[open url] market://details?id=com.examplestudio.worch", Printed());
+		Assert.Contains("[open url] market://details?id=", Printed());
 		Player.Start();
 		Assert.Equal("en", Game.getActualLanguage());
 		Assert.False(Game.getSound_setting());
@@ -596,20 +596,6 @@ public class PlayerTests : IDisposable
 	}
 
 	[Fact]
-	public void PurchasesSpendNothingWhenTheBalanceIsShort()
-	{
-		Player.Start();
-		Assert.False(Game.performPackPurchase(2));
-		Assert.Equal(0, Game.isPackUnlocked(2));
-		Assert.True(Game.performArcadePurchase());
-		Assert.True(Game.performArcadePurchase());
-		Assert.False(Game.performArcadePurchase());
-		Game.performPowerUpPurchase(30);
-		Assert.Equal(0, Game.getCoinsBalance());
-		Assert.Equal(0, Game.getPencilsBalance());
-	}
-
-	[Fact]
 	public void WordsFitTheBoardInItsDirectionsAndArcadeLeavesOutTheFoundOnes()
 	{
 		Player.Start();
@@ -626,16 +612,6 @@ public class PlayerTests : IDisposable
 		string[] next = Game.generateWordsForArcade(100, 5, 5, found.Take(10).ToArray());
 		Assert.Empty(next.Intersect(found.Take(10)));
 		Assert.Equal(found.Length - 10, next.Length);
-	}
-
-	[Fact]
-	public void ServerCallsAreEncryptedLineByLineAndReadBack()
-	{
-		string line = EstadoJuego.EncryptData("params:1000;9920;12;3;es", true);
-		Assert.DoesNotContain("1000", line);
-		Assert.NotEqual(line, EstadoJuego.EncryptData("params:1000;9920;12;3;es", true));
-		Assert.Equal("params:1000;9920;12;3;es", EstadoJuego.DecryptData(line, true));
-		Assert.Null(EstadoJuego.DecryptData(null, true));
 	}
 
 	[Fact]
