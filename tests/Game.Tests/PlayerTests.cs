@@ -298,7 +298,7 @@ public class PlayerTests : IDisposable
 	}
 
 	[Fact]
-	public void ArcadeForCoinsWithTooFewCoinsOpensTheShop()
+	public void ArcadeForCoinsIsPaidWhenThereAreEnoughAndOpensTheShopWhenShort()
 	{
 		Player.Start();
 		PlayFirstLevel();
