@@ -215,8 +215,7 @@ public class AchievementController
         achievementsUnlocked.AddRange(processAchievementType01(complete));
         achievementsUnlocked.AddRange(processAchievementType02(letterUnlocked));
 
-        // Category 03 is timed completion, so it is skipped on failed levels. Category 01 still
-        // runs on failure because it ignores its flag.
+        // Category 03 is timed completion, so it is skipped on failed levels.
         if(complete)
             achievementsUnlocked.AddRange(processAchievementType03(type, time));
 
@@ -304,6 +303,9 @@ public class AchievementController
     private List<AchievementLocal> processAchievementType01(bool complete)
     {
         List<AchievementLocal> achievementsUnlocked = new List<AchievementLocal>();
+
+        if(!complete)
+            return achievementsUnlocked;
 
         foreach(AchievementLocal achievement01 in listAchievementType01)
         {

@@ -751,9 +751,9 @@ public class CreateScrollList : MonoBehaviour
 	/// Enables the button for ads in the shop section.
 	/// </summary>
 	public void enableButtonForAds(){
-		// While a tutorial is on screen, or after it has been destroyed, nothing changes. The
-		// button stays hidden and adsReady keeps its old value.
-		if (tutorial == null || tutorial.isActiveAndEnabled) {
+		// After the tutorial has been destroyed, nothing changes. The button stays hidden and
+		// adsReady keeps its old value. While a tutorial is on screen, the ads tutorial is queued.
+		if (tutorial == null) {
 			return;
 		}
 		if (contentPanelShop.activeSelf) {

@@ -1535,9 +1535,9 @@ public class DisplayBoard : MonoBehaviour {
 	public void letterReleased() {
 		num_select++;
 
-		// If the hinted word was selected, its highlight is stopped. This happens before the word
-		// is removed from the list.
-		if(hintWord != null && selWord.getWord() == hintWord.getValue()) {
+		// If the hinted word was selected while its hint shows, its highlight is stopped. This
+		// happens before the word is removed from the list.
+		if(hintWord != null && this.hintRow != -1 && selWord.getWord() == hintWord.getValue()) {
 			this.stopHint();
         }
 
@@ -1887,9 +1887,9 @@ public class DisplayBoard : MonoBehaviour {
 		} else if (typeMode == EstadoJuego.LEVEL_TYPE_BLITZ) {
 			float factor;
 			int valorTimer = EstadoJuego.estadojuego.getTimeForBlitz (EstadoJuego.estadojuego.getActualLevelUser()) * 100;
-			// maxScorePerBoard / valorTimer is integer division, so factor is a whole number. For
-			// example, 10000 / (50 s * 100) = 2, and 20 s spent gives 10000 - 4000 = 6000.
-			factor = maxScorePerBoard / valorTimer;
+			// The factor spreads the maximum over the blitz time. For example, 10000 / (120 s * 100)
+			// = 0.83, and 41 s spent gives 10000 - 3416 = 6584.
+			factor = (float)maxScorePerBoard / valorTimer;
 			if (timeSpentSecon * factor + 100f > maxScorePerBoard) {
 				return 100;
 			} else {

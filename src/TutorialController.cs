@@ -126,6 +126,11 @@ public class TutorialController : MonoBehaviour
 
 	public void playMainMenuAdsTutorial()
 	{
+		// It may be queued more than once while a tutorial shows; it plays only until it is done.
+		if (EstadoJuego.estadojuego.isTutorialMainMenuAdsCompleted())
+		{
+			return;
+		}
 		if (playingTutorial != string.Empty)
 		{
 			queueOfTutorials.Add("MainMenuAds");

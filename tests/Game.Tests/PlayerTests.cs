@@ -187,6 +187,7 @@ public class PlayerTests : IDisposable
 		Assert.Matches("Timer: 00:[23]\\d", Screen());
 		Run("wait 31", "tap UIManager OnTapOnCloseOnGetExtraThings");
 		Assert.Contains("[LevelFailedPopUp]", Screen());
+		Assert.Equal(1, Game.getListOfAchievementsInOrder().First(a => a.Name == "Master I").LocalProgress);
 	}
 
 	[Fact]
@@ -223,7 +224,14 @@ public class PlayerTests : IDisposable
 		}
 		Assert.Equal(0, Game.getCoinsBalance());
 		Assert.NotEqual(before, Grid());
-		Assert.Contains(EngineHost.AllObjects(), go => go.GetComponent<BoardLetter>() != null && go.GetComponent<Animator>().playing == "HintAnimation");
+		BoardLetter hinted = EngineHost.AllObjects().Select(go => go.GetComponent<BoardLetter>()).Single(l => l != null && l.GetComponent<Animator>().playing == "HintAnimation");
+		int[] hintedWords = Enumerable.Range(0, 4).Where(i => Words().getWordClassArray()[i].getInitialPositionRow() == hinted.getRow() && Words().getWordClassArray()[i].getInitialPositionCol() == hinted.getCol()).ToArray();
+		Assert.NotEmpty(hintedWords);
+		foreach (int word in hintedWords) {
+			FindWord(word);
+			FindWord(word);
+		}
+		Assert.Equal(hintedWords.Length, Words().getNumberOfFoundWords());
 		Run("tap PowerUp#2 clickOnPpowerUp");
 		Assert.Equal(0, Game.getCoinsBalance());
 		Assert.Contains("[ShopPopUp]", Screen());
@@ -264,10 +272,11 @@ public class PlayerTests : IDisposable
 		Assert.Equal(12, Words().getLengthOfArray());
 		Assert.Contains("     9: ", Screen());
 		Assert.DoesNotContain("    10: ", Screen());
-		Run("tap UIManager onTapOnPlayOnStartLevel");
+		Run("tap UIManager onTapOnPlayOnStartLevel", "wait 41");
 		FindAllWords();
 		CloseAchievementPopUps();
 		Assert.Contains("[LevelCompletedPopUp]", Screen());
+		Assert.Matches("\"levelID\":\"-1\",\"score\":\"6\\d{3}\"", Printed());
 	}
 
 	[Fact]
@@ -543,10 +552,15 @@ public class PlayerTests : IDisposable
 		PlayFirstLevel();
 		Run("tap UIManager onTapOnQuitLevelCompleted");
 		Assert.Contains("[ads] interstitial shown", Printed());
-		Run("tap UIManager onTapOnStory", "tap TutorialController getClikFromCloseTutorial 1", "tap PackButton#0 clickOnPack", "tap LevelButton#3 clickOnLevel");
+		Run("tap UIManager onTapOnStory", "tap TutorialController getClikFromCloseTutorial 1");
+		Assert.Contains("[AdsButton]", Screen());
+		Assert.Contains("[tutorialAds]", Screen());
+		Run("tap UIManager onTapOnGetFreeCoinsMainMenu", "tap TutorialController getClikFromCloseTutorial 1");
+		Assert.DoesNotContain("[Tutorial]", Screen());
+		Run("tap PackButton#0 clickOnPack", "tap LevelButton#3 clickOnLevel");
 		Assert.Equal("Board", Application.loadedLevelName);
 		Assert.Equal(1, Game.getArcadeEnterMode());
-		Assert.Equal(100, Game.getCoinsBalance());
+		Assert.Equal(110, Game.getCoinsBalance());
 	}
 
 	// The rules the jobs rest on.
