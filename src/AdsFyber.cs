@@ -89,10 +89,10 @@ public class AdsFyber
     }
 
     /// <summary>
-    /// This class is not a MonoBehaviour, so Unity does not call Update by itself. The 10-second
-    /// retry only runs if something calls it each frame.
+    /// This class is not a MonoBehaviour, so the game state calls Update each frame for the
+    /// 10-second retry.
     /// </summary>
-    void Update()
+    public void Update()
     {
         this.timeForInterstitial += Time.deltaTime;
         this.timeForRewardedVideoForCoins += Time.deltaTime;
@@ -152,12 +152,11 @@ public class AdsFyber
 
     public void presentRewardedVideoForContinue()
     {
-        this.continueVideo = true;
-
-        // With no offer loaded, continueVideo stays true and nothing is shown, so a later coin
-        // video would be handled as a continue.
+        // With no offer loaded, nothing is shown and continueVideo is not set.
         if (rewardedVideoForCoinsReady)
         {
+            this.continueVideo = true;
+
             // Turns off the SDK's currency popup for continue videos; it is turned back on when
             // the currency arrives or the request fails.
             fyber.ShowVCSNotifications(false);
@@ -244,6 +243,9 @@ public class AdsFyber
 
     public void OnSPDeltaOfCoinsRequestFailed(RequestError error)
     {
+        waitingForReward = false;
+        this.continueVideo = false;
+
         if (videoReady)
             EstadoJuego.estadojuego.setVideoForCoinsReady();
 

@@ -142,7 +142,7 @@ public class CreateScrollList : MonoBehaviour
 			// as "01:55".
 			float fractional = timeForArcade - (int)Mathf.Floor (time);
 			string minutes = Mathf.Floor (fractional / 60).ToString ("00");
-			string seconds = (fractional % 60).ToString ("00");
+			string seconds = Mathf.Floor (fractional % 60).ToString ("00");
 			string madeTime = minutes + ":" + seconds;
 			timeForArcadeText.text = EstadoJuego.estadojuego.getDisplayVariableLanguage ("txt_btn_arcade_time") + "   " + madeTime;
 		} else if (timeForArcade > 0 && timeForArcadeText !=null)  {

@@ -94,6 +94,7 @@ public class EstadoJuego : MonoBehaviour
 			servicesStarted = true;
 			startServices();
 		}
+		ads.Update();
 		if (userSaveReq) {
 			userSaveReq = false;
 			saveUser();

@@ -70,7 +70,7 @@ public class PackButton : MonoBehaviour {
 					letterIconFilled.sprite = Resources.Load<Sprite> ("Sprites/img_mainMenu_letter_"+EstadoJuego.estadojuego.getPackLetterID(packId));
 					calculateInkOfPack();
 					purchaseAnimation = false;
-					animTime = Random.Range(5,30);
+					animTime = Random.Range(5,30) + (int) time;
 				}
 			}
 			else

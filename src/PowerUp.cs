@@ -49,7 +49,7 @@ public class PowerUp : MonoBehaviour
 
 	public int getPrice(int price)
 	{
-		return price;
+		return this.price;
 	}
 
 	/// <summary>

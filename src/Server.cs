@@ -117,12 +117,17 @@ public class Server : object
 			{
 				if(t.IsFaulted)
 				{
+					isSignUP = false;
 					foreach (var e in t.Exception.InnerExceptions)
 					{
+						if(!(e is ParseException))
+							continue;
 						ParseException parseEx = (ParseException)e;
 						if(parseEx.Code == ParseException.ErrorCode.UsernameTaken)
 						{
+							// The new sign-up unlocks the server when it ends.
 							userDataAccess = serverUserSignUp();
+							return;
 						}
 						if(parseEx.Code == ParseException.ErrorCode.ConnectionFailed || parseEx.Code == ParseException.ErrorCode.OtherCause || parseEx.Code == ParseException.ErrorCode.InternalServerError)
 						{
@@ -130,11 +135,11 @@ public class Server : object
 							listNewMissingCalls.Add(new FailedServerCalls("user", "signup", string.Empty));
 							missedCalls = true;
 							EstadoJuego.estadojuego.setServerSaveReq();
-							EstadoJuego.estadojuego.unlockServerLock();
 						}
 						Debug.Log("Error message " + parseEx.Message);
 						Debug.Log("Error code: " + parseEx.Code);
 					}
+					EstadoJuego.estadojuego.unlockServerLock();
 				}
 				else
 				{
@@ -184,6 +189,8 @@ public class Server : object
 				{
 					foreach (var e in t.Exception.InnerExceptions)
 					{
+						if(!(e is ParseException))
+							continue;
 						ParseException parseEx = (ParseException)e;
 						if(parseEx.Code == ParseException.ErrorCode.ConnectionFailed || parseEx.Code == ParseException.ErrorCode.OtherCause || parseEx.Code == ParseException.ErrorCode.InternalServerError)
 						{
@@ -191,11 +198,11 @@ public class Server : object
 							listNewMissingCalls.Add(new FailedServerCalls("user", "login", string.Empty));
 							missedCalls = true;
 							EstadoJuego.estadojuego.setServerSaveReq();
-							EstadoJuego.estadojuego.unlockServerLock();
 						}
 						Debug.Log("Error message " + parseEx.Message);
 						Debug.Log("Error code: " + parseEx.Code);
 					}
+					EstadoJuego.estadojuego.unlockServerLock();
 				}
 				else
 				{
@@ -239,6 +246,8 @@ public class Server : object
 				{
 					foreach (var e in t.Exception.InnerExceptions)
 					{
+						if(!(e is ParseException))
+							continue;
 						ParseException parseEx = (ParseException)e;
 						if(parseEx.Code == ParseException.ErrorCode.ConnectionFailed || parseEx.Code == ParseException.ErrorCode.OtherCause || parseEx.Code == ParseException.ErrorCode.InternalServerError)
 						{
@@ -246,11 +255,11 @@ public class Server : object
 							listNewMissingCalls.Add(new FailedServerCalls("userbalance", "submit", coinsBalance.ToString() + ";" + pencilsBalance.ToString() + ";" + packagesBalance));
 							missedCalls = true;
 							EstadoJuego.estadojuego.setServerSaveReq();
-							EstadoJuego.estadojuego.unlockServerLock();
 						}
 						Debug.Log("Error message " + parseEx.Message);
 						Debug.Log("Error code: " + parseEx.Code);
 					}
+					EstadoJuego.estadojuego.unlockServerLock();
 					return string.Empty;
 				}
 				else
@@ -298,6 +307,8 @@ public class Server : object
 				{
 					foreach (var e in t.Exception.InnerExceptions)
 					{
+						if(!(e is ParseException))
+							continue;
 						ParseException parseEx = (ParseException)e;
 						if(parseEx.Code == ParseException.ErrorCode.ConnectionFailed || parseEx.Code == ParseException.ErrorCode.OtherCause || parseEx.Code == ParseException.ErrorCode.InternalServerError)
 						{
@@ -305,11 +316,11 @@ public class Server : object
 							listNewMissingCalls.Add(new FailedServerCalls("userbalance", "modify", objID + ";" + coinsValue.ToString() + ";" + pencilsValue.ToString() + ";" + packagesBalance));
 							missedCalls = true;
 							EstadoJuego.estadojuego.setServerSaveReq();
-							EstadoJuego.estadojuego.unlockServerLock();
 						}
 						Debug.Log("Error message " + parseEx.Message);
 						Debug.Log("Error code: " + parseEx.Code);
 					}
+					EstadoJuego.estadojuego.unlockServerLock();
 					return string.Empty;
 				}
 				else
@@ -357,6 +368,8 @@ public class Server : object
 				{
 					foreach (var e in t.Exception.InnerExceptions)
 					{
+						if(!(e is ParseException))
+							continue;
 						ParseException parseEx = (ParseException)e;
 						if(parseEx.Code == ParseException.ErrorCode.ConnectionFailed || parseEx.Code == ParseException.ErrorCode.OtherCause || parseEx.Code == ParseException.ErrorCode.InternalServerError)
 						{
@@ -364,11 +377,11 @@ public class Server : object
 							listNewMissingCalls.Add(new FailedServerCalls("fbinfo", "submit", name + ";" + email + ";" + id + ";" + gender));
 							missedCalls = true;
 							EstadoJuego.estadojuego.setServerSaveReq();
-							EstadoJuego.estadojuego.unlockServerLock();
 						}
 						Debug.Log("Error message " + parseEx.Message);
 						Debug.Log("Error code: " + parseEx.Code);
 					}
+					EstadoJuego.estadojuego.unlockServerLock();
 					return string.Empty;
 				}
 				else
@@ -417,6 +430,8 @@ public class Server : object
 				{
 					foreach (var e in t.Exception.InnerExceptions)
 					{
+						if(!(e is ParseException))
+							continue;
 						ParseException parseEx = (ParseException)e;
 						if(parseEx.Code == ParseException.ErrorCode.ConnectionFailed || parseEx.Code == ParseException.ErrorCode.OtherCause || parseEx.Code == ParseException.ErrorCode.InternalServerError)
 						{
@@ -425,11 +440,11 @@ public class Server : object
 							missedCalls = true;
 							EstadoJuego.estadojuego.setServerSaveReq();
 							EstadoJuego.estadojuego.setObjectIDToLevelInProgression(levelID, string.Empty);
-							EstadoJuego.estadojuego.unlockServerLock();
 						}
 						Debug.Log("Error message " + parseEx.Message);
 						Debug.Log("Error code: " + parseEx.Code);
 					}
+					EstadoJuego.estadojuego.unlockServerLock();
 					return string.Empty;
 				}
 				else
@@ -475,6 +490,8 @@ public class Server : object
 				{
 					foreach (var e in t.Exception.InnerExceptions)
 					{
+						if(!(e is ParseException))
+							continue;
 						ParseException parseEx = (ParseException)e;
 						if(parseEx.Code == ParseException.ErrorCode.ConnectionFailed || parseEx.Code == ParseException.ErrorCode.OtherCause || parseEx.Code == ParseException.ErrorCode.InternalServerError)
 						{
@@ -482,11 +499,11 @@ public class Server : object
 							listNewMissingCalls.Add(new FailedServerCalls("levelscore", "modify", objID + ";" + score.ToString() + ";" + levelID.ToString() + ";" + tm.ToString() + ";" + ink.ToString() + ";" + language));
 							missedCalls = true;
 							EstadoJuego.estadojuego.setServerSaveReq();
-							EstadoJuego.estadojuego.unlockServerLock();
 						}
 						Debug.Log("Error message " + parseEx.Message);
 						Debug.Log("Error code: " + parseEx.Code);
 					}
+					EstadoJuego.estadojuego.unlockServerLock();
 					return string.Empty;
 				}
 				else
@@ -524,6 +541,8 @@ public class Server : object
 				{
 					foreach (var e in t.Exception.InnerExceptions)
 					{
+						if(!(e is ParseException))
+							continue;
 						ParseException parseEx = (ParseException)e;
 						Debug.Log("No hay conexion en batch processing!!!!!" + parseEx.Message);
 						Debug.Log("Error message " + parseEx.Message);
@@ -734,6 +753,7 @@ public class Server : object
 							if (int.Parse(paramModify[3]) != 0) bt = int.Parse(paramModify[3]);
 							int ink = int.Parse(paramSubmit[3]) + int.Parse(paramModify[4]);
 							fs.setParameters(paramSubmit[0] + ";" + sc.ToString() + ";" + bt + ";" + ink + ";" + paramSubmit[4]);
+							paramSubmit = fs.getParameters().Split(';');
 							finish.Add(fl);
 						}
 					}
@@ -747,12 +767,12 @@ public class Server : object
 						serverSubmitLevelScore(int.Parse(paramSubmit[0]), int.Parse(paramSubmit[1]), int.Parse(paramSubmit[2]), int.Parse(paramSubmit[3]), paramSubmit[4]);
 					});
 				}
-				levelModify.Clear();
 				levelSubmit.Clear();
 				if(levelModify.Count > 0)
 				{
 					Debug.Log("Algo falla en la asignacion de niveles con su update y modify");
 				}
+				levelModify.Clear();
 			}
 			else if(levelModify.Count > 0)
 			{

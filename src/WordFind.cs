@@ -107,6 +107,7 @@ public class WordFind : MonoBehaviour {
 				valueToShow = (string) realValue.Clone();
 			}
 		
+			valueToShowRush = (string) valueToShow.Clone();
 			setValueToShow ();
 		} else {
 			if(EstadoJuego.estadojuego.getHiddenLetters(EstadoJuego.estadojuego.getActualLevelUser())){

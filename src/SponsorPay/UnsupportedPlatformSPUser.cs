@@ -18,7 +18,7 @@ namespace SponsorPay
         {
             SPUtils.printWarningMessage();
             // Returns a failure message with success false instead of throwing.
-            return "{\"success\":false,\"error\":\"Unsupported platform\":\"key\":" + key + "}";
+            return "{\"success\":false,\"error\":\"Unsupported platform\",\"key\":\"" + key + "\"}";
         }
 
     }

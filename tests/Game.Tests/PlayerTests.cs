@@ -377,9 +377,11 @@ public class PlayerTests : IDisposable
 	[Fact]
 	public void RewardedVideosStopAtTheDailyLimitAndAClosedOnePaysNothing()
 	{
-		Environment.SetEnvironmentVariable("GAME_AD_OFFERS", "1");
 		Environment.SetEnvironmentVariable("GAME_AD_VIDEO", "close");
 		Player.Start();
+		Environment.SetEnvironmentVariable("GAME_AD_OFFERS", "1");
+		Run("wait 11");
+		Assert.True(Game.isVideoForCoinsReady());
 		Run("tap UIManager onTapOnGetFreeCoinsMainMenu");
 		Assert.Equal(100, Game.getCoinsBalance());
 		Environment.SetEnvironmentVariable("GAME_AD_VIDEO", null);
@@ -527,6 +529,24 @@ public class PlayerTests : IDisposable
 	}
 
 	[Fact]
+	public void CallsThatFailedAreSentOnceTheServerAnswersInTheSameSession()
+	{
+		Environment.SetEnvironmentVariable("GAME_OFFLINE", "1");
+		Player.Start();
+		PlayFirstLevel();
+		for (int i = 0; i < 2; i++) {
+			Run("tap UIManager onTapOnReplayLevelCompleted");
+			FindAllWords();
+			CloseAchievementPopUps();
+		}
+		Environment.SetEnvironmentVariable("GAME_OFFLINE", null);
+		Run("tap UIManager onTapOnQuitLevelCompleted", "tap UIManager onTapOnStory", "tap PackButton#2 clickOnPack", "wait 1");
+		Assert.NotEqual(string.Empty, Game.getUserID());
+		string score = PreviewLabs.PlayerPrefs.GetString("PROGRESSION_1000").Split(';')[1];
+		Assert.Matches("\"levelID\": \"1000\",\\s*\"score\": \"" + score + "\"", File.ReadAllText(Path.Combine(dataDir, "games-server.json")));
+	}
+
+	[Fact]
 	public void ProgressComesBackOnANewStart()
 	{
 		Player.Start();
@@ -641,6 +661,12 @@ public class PlayerTests : IDisposable
 		Game.unlockServerLock();
 		Run("wait 1");
 		Assert.Equal(1, second);
+		File.Delete(Path.Combine(dataDir, "games-server.json"));
+		Player.Start();
+		Assert.Contains("[games server] ObjectNotFound", Printed());
+		Game.addActionToServerQueue(delegate { second++; });
+		Run("wait 1");
+		Assert.Equal(2, second);
 	}
 
 	[Fact]
