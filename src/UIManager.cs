@@ -839,6 +839,10 @@ public class UIManager : MonoBehaviour
 	 */
 	public void onTapOnReplayLevelCompleted(){
 		actionAfterRateUs = "replay";
+		if(this.board == null){
+			GameObject boardController = GameObject.FindGameObjectWithTag("Board");
+			board = (DisplayBoard) boardController.GetComponent(typeof(DisplayBoard));
+		}
 
 		// Rate-us appears only if it was never completed, at least 3 packs are unlocked and there
 		// have been at least 5 sessions. The handler stops here and runs again from
@@ -881,6 +885,10 @@ public class UIManager : MonoBehaviour
 	 */
 	public void onTapOnNextLevelCompleted(){
 		actionAfterRateUs = "next";
+		if(this.board == null){
+			GameObject boardController = GameObject.FindGameObjectWithTag("Board");
+			board = (DisplayBoard) boardController.GetComponent(typeof(DisplayBoard));
+		}
 		
 		if(!EstadoJuego.estadojuego.getRateUsPopUpCompleted() && EstadoJuego.estadojuego.getNumberOfPacksUnlocked() >= 3 && EstadoJuego.estadojuego.getNumberOfSession() >= 5){ // if has not called, show now, then go on
 			board.rateUs();
@@ -926,6 +934,10 @@ public class UIManager : MonoBehaviour
 	 */
 	public void onTapOnQuitLevelCompleted(){
 		actionAfterRateUs = "quit";
+		if(this.board == null){
+			GameObject boardController = GameObject.FindGameObjectWithTag("Board");
+			board = (DisplayBoard) boardController.GetComponent(typeof(DisplayBoard));
+		}
 		
 		if(!EstadoJuego.estadojuego.getRateUsPopUpCompleted() && EstadoJuego.estadojuego.getNumberOfPacksUnlocked() >= 3 && EstadoJuego.estadojuego.getNumberOfSession() >= 5){ // if has not called, show now, then go on
 			board.rateUs();

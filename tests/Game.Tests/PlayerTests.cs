@@ -288,6 +288,11 @@ public class PlayerTests : IDisposable
 		Assert.Contains("PackButton#0 (arcade)", Screen());
 		Run("tap TutorialController getClikFromCloseTutorial 1", "tap PackButton#0 clickOnPack", "tap LevelButton#2 clickOnLevel", "tap TutorialController getClikFromCloseTutorial 1");
 		Assert.Equal(EstadoJuego.MODE_ARCADE_LIVES, Game.getActualLevelUser());
+		Run("wait 130");
+		Assert.Contains("[ArcadeCompletedPopUp]", Screen());
+		Run("tap UIManager onTapOnQuitLevelCompleted");
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Run("tap LevelButton#4 clickOnLevel", "tap UIManager onTapOnPlayOnStartLevel");
 		string[] first = Words().getWords();
 		FindAllWords();
 		Assert.Contains("arcadeAddTime: +20", Screen());
