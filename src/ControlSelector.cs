@@ -31,7 +31,7 @@ public class ControlSelector : MonoBehaviour, ICanvasRaycastFilter
 		}
 	}
 
-	public void set_end_selector(bool encontrado, int name)
+	public void set_end_selector(bool encontrado, int numSelect)
 	{
 		if (encontrado) {
 			GetComponent<Image> ().sprite = finalSelector;

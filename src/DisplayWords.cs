@@ -26,7 +26,7 @@ public class DisplayWords : MonoBehaviour
 
 	public void setWords (string[] wordsAux)
 	{
-		bool flag = false;
+		bool reuseWordObjects = false;
 
 		// Level -10 drops the existing word objects, so a full new set is instantiated below.
 		if (EstadoJuego.estadojuego.getActualLevelUser () == -10) {
@@ -37,7 +37,7 @@ public class DisplayWords : MonoBehaviour
 		// Existing word objects are reused and only their texts are replaced, which assumes the
 		// new list has the same length as the old one.
 		if (wordClass != null){
-			flag = true;
+			reuseWordObjects = true;
 		} else{
 			wordValues = new string[wordsAux.Length];
 			wordClass = new WordFind[wordsAux.Length];
@@ -45,22 +45,22 @@ public class DisplayWords : MonoBehaviour
 
 		for (int i = 0; i < wordsAux.Length; i++) {
 			wordValues [i] = wordsAux [i];
-			if (flag){//OLD 
+			if (reuseWordObjects){
 				wordClass [i].setValue (wordValues [i]);
-			} else{  // NEW
+			} else{
 				GameObject instantiatedObject = Instantiate (normalModePrefab) as GameObject;   //instantiat de l'objecte de tipus paraula.
 				instantiatedObject.transform.SetParent (this.gameObject.transform, false);  //fica la paraula en el display de paraules
 				WordFind wordFind = instantiatedObject.GetComponent("WordFind") as WordFind;
 				if (wordFind != null){
-					((WordFind)wordFind).initialSetup ();
-					((WordFind)wordFind).setValue (wordValues [i]);
-					wordClass [i] = (WordFind)wordFind;
+					wordFind.initialSetup ();
+					wordFind.setValue (wordValues [i]);
+					wordClass [i] = wordFind;
 				}
 			}
 		}
 
 		// Layout and the rush target are set only when the objects are first created.
-		if (!flag) {
+		if (!reuseWordObjects) {
 			// Setup for the position of each word
 			if (wordValues.Length / minNumOfColumns < maxNumOfRows) {
 				numOfColumns = minNumOfColumns;
@@ -68,7 +68,7 @@ public class DisplayWords : MonoBehaviour
 				numOfColumns = maxNumOfColumns;
 			}
 
-			diplayWords ();
+			displayWords ();
 			if (rush){
 				setNewWordRushIndex ();
 			}
@@ -204,7 +204,7 @@ public class DisplayWords : MonoBehaviour
 		}
 	}
 
-	private void diplayWords ()
+	private void displayWords ()
 	{
 		RectTransform panelRectDisplay = this.gameObject.GetComponent<RectTransform>();	//el rectangle de display
 		// Cell width is the panel width minus the gaps, split evenly; for example, a 600-wide
@@ -224,10 +224,8 @@ public class DisplayWords : MonoBehaviour
 				objWordHeight = (panelRectDisplay.rect.height - ((((wordValues.Length / numOfColumns) + 1) * offsetVertical) + initialOffset * 2)) / ((wordValues.Length / numOfColumns) + 1);
 			}
 		}
-		float incrPosX = 0;
-		float incrPosY = 0;
-		incrPosX = objWordWidth;
-		incrPosY = objWordHeight;
+		float incrPosX = objWordWidth;
+		float incrPosY = objWordHeight;
 
 		int j = 0;
 		int colAux = 0;

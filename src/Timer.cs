@@ -67,18 +67,19 @@ public class Timer : MonoBehaviour
 			timeForWordRush = EstadoJuego.estadojuego.getTimeForWordRush(EstadoJuego.estadojuego.getActualLevelUser());
 			if (wordsToFind == null)
 			{
-				GameObject gameObject = GameObject.FindGameObjectWithTag("WordsToFindBoard");
-				wordsToFind = (DisplayWords)gameObject.GetComponent(typeof(DisplayWords));
+				GameObject wordsBoard = GameObject.FindGameObjectWithTag("WordsToFindBoard");
+				wordsToFind = (DisplayWords)wordsBoard.GetComponent(typeof(DisplayWords));
 			}
 			wordsToFind.activateWordRush();
 		}
 		initialColor = value.color;
 		// For non-blitz levels timeForBlitz is 0 here, so the first frame shows 00:00 until Update
 		// redraws it.
-		int num = timeForBlitz - (int)Mathf.Floor(time);
-		// num / 60 is integer division before Floor, so 125 gives minutes "02" and seconds "05".
-		minutes = Mathf.Floor(num / 60).ToString("00");
-		seconds = (num % 60).ToString("00");
+		int secondsLeft = timeForBlitz - (int)Mathf.Floor(time);
+		// secondsLeft / 60 is integer division before Floor, so 125 gives minutes "02" and seconds
+		// "05".
+		minutes = Mathf.Floor(secondsLeft / 60).ToString("00");
+		seconds = (secondsLeft % 60).ToString("00");
 		value.text = minutes + ":" + seconds;
 	}
 
@@ -107,16 +108,16 @@ public class Timer : MonoBehaviour
 		time += Time.deltaTime;
 		if (blitz)
 		{
-			int num = timeForBlitz - (int)Mathf.Floor(time);
-			minutes = Mathf.Floor(num / 60).ToString("00");
-			seconds = (num % 60).ToString("00");
+			int secondsLeft = timeForBlitz - (int)Mathf.Floor(time);
+			minutes = Mathf.Floor(secondsLeft / 60).ToString("00");
+			seconds = (secondsLeft % 60).ToString("00");
 			value.text = minutes + ":" + seconds;
 			// At 10 seconds or less the text alternates red and the original colour on even and
 			// odd seconds.
-			if (num <= timeLimitForRuningOutOfTime && extraTimePowerUp <= 0f)
+			if (secondsLeft <= timeLimitForRuningOutOfTime && extraTimePowerUp <= 0f)
 			{
 				runingOutOfTime = true;
-				if (Mathf.FloorToInt(num) % 2 == 0)
+				if (secondsLeft % 2 == 0)
 				{
 					value.color = new Color(0.8f, 0f, 0f, 1f);
 				}
@@ -127,18 +128,18 @@ public class Timer : MonoBehaviour
 			}
 			// Restores the colour once extra time lifts the remaining seconds back above the
 			// limit.
-			if (num > timeLimitForRuningOutOfTime && runingOutOfTime && extraTimePowerUp <= 0f)
+			if (secondsLeft > timeLimitForRuningOutOfTime && runingOutOfTime && extraTimePowerUp <= 0f)
 			{
 				value.color = initialColor;
 			}
-			// num is an integer, so this fires on every frame during the zero second, not once;
-			// time keeps rising and num goes negative afterwards.
-			if (num == 0)
+			// secondsLeft is an integer, so this fires on every frame during the zero second, not
+			// once; time keeps rising and secondsLeft goes negative afterwards.
+			if (secondsLeft == 0)
 			{
 				if (board == null)
 				{
-					GameObject gameObject = GameObject.FindGameObjectWithTag("Board");
-					board = (DisplayBoard)gameObject.GetComponent(typeof(DisplayBoard));
+					GameObject boardObj = GameObject.FindGameObjectWithTag("Board");
+					board = (DisplayBoard)boardObj.GetComponent(typeof(DisplayBoard));
 				}
 				board.timeOverForBlitz();
 			}
@@ -146,14 +147,14 @@ public class Timer : MonoBehaviour
 		}
 		if (arcade)
 		{
-			int num2 = timeForArcade - (int)Mathf.Floor(time);
-			minutes = Mathf.Floor(num2 / 60).ToString("00");
-			seconds = (num2 % 60).ToString("00");
+			int secondsLeft = timeForArcade - (int)Mathf.Floor(time);
+			minutes = Mathf.Floor(secondsLeft / 60).ToString("00");
+			seconds = (secondsLeft % 60).ToString("00");
 			value.text = minutes + ":" + seconds;
-			if (num2 <= timeLimitForRuningOutOfTime && extraTimePowerUp <= 0f)
+			if (secondsLeft <= timeLimitForRuningOutOfTime && extraTimePowerUp <= 0f)
 			{
 				runingOutOfTime = true;
-				if (Mathf.FloorToInt(num2) % 2 == 0)
+				if (secondsLeft % 2 == 0)
 				{
 					value.color = new Color(0.8f, 0f, 0f, 1f);
 				}
@@ -162,16 +163,16 @@ public class Timer : MonoBehaviour
 					value.color = initialColor;
 				}
 			}
-			if (num2 > timeLimitForRuningOutOfTime && runingOutOfTime && extraTimePowerUp <= 0f)
+			if (secondsLeft > timeLimitForRuningOutOfTime && runingOutOfTime && extraTimePowerUp <= 0f)
 			{
 				value.color = initialColor;
 			}
-			if (num2 == 0)
+			if (secondsLeft == 0)
 			{
 				if (board == null)
 				{
-					GameObject gameObject2 = GameObject.FindGameObjectWithTag("Board");
-					board = (DisplayBoard)gameObject2.GetComponent(typeof(DisplayBoard));
+					GameObject boardObj = GameObject.FindGameObjectWithTag("Board");
+					board = (DisplayBoard)boardObj.GetComponent(typeof(DisplayBoard));
 				}
 				board.timeOverForArcade();
 			}
@@ -186,8 +187,8 @@ public class Timer : MonoBehaviour
 			{
 				if (wordsToFind == null)
 				{
-					GameObject gameObject3 = GameObject.FindGameObjectWithTag("WordsToFindBoard");
-					wordsToFind = (DisplayWords)gameObject3.GetComponent(typeof(DisplayWords));
+					GameObject wordsBoard = GameObject.FindGameObjectWithTag("WordsToFindBoard");
+					wordsToFind = (DisplayWords)wordsBoard.GetComponent(typeof(DisplayWords));
 				}
 				wordsToFind.setInactive();
 				resetTimerForWordRush();

@@ -84,7 +84,7 @@ public class TutorialController : MonoBehaviour
 			tutorialGameSceneHiddenLetters.SetActive(false);
 		}
 		// The controller starts hidden; callers activate it before playing a tutorial.
-		base.transform.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 
 	/// <summary>
@@ -222,15 +222,15 @@ public class TutorialController : MonoBehaviour
 
 	private void unPauseGame()
 	{
-		GameObject gameObject = GameObject.FindGameObjectWithTag("Timer");
-		Timer timer = (Timer)gameObject.GetComponent(typeof(Timer));
-		timer.setPause(pauseAux: false);
+		GameObject timerObj = GameObject.FindGameObjectWithTag("Timer");
+		Timer timer = (Timer)timerObj.GetComponent(typeof(Timer));
+		timer.setPause(false);
 	}
 
 	private void paintBalances()
 	{
-		GameObject gameObject = GameObject.FindGameObjectWithTag("ScrollList");
-		CreateScrollList createScrollList = (CreateScrollList)gameObject.GetComponent(typeof(CreateScrollList));
+		GameObject scrollListObj = GameObject.FindGameObjectWithTag("ScrollList");
+		CreateScrollList createScrollList = (CreateScrollList)scrollListObj.GetComponent(typeof(CreateScrollList));
 		createScrollList.updateMainMenuBalances();
 	}
 
@@ -244,41 +244,41 @@ public class TutorialController : MonoBehaviour
 		playingTutorial = string.Empty;
 		List<string> pendingTutorials = new List<string>(queueOfTutorials);
 		queueOfTutorials.Clear();
-		foreach (string queueOfTutorial in pendingTutorials)
+		foreach (string tutorial in pendingTutorials)
 		{
-			if (queueOfTutorial == "MainMenuArcade")
+			if (tutorial == "MainMenuArcade")
 			{
 				playMainMenuArcadeTutorial();
 			}
-			if (queueOfTutorial == "MainMenuQuick")
+			if (tutorial == "MainMenuQuick")
 			{
 				playMainMenuQuickTutorial();
 			}
-			if (queueOfTutorial == "MainMenuAds")
+			if (tutorial == "MainMenuAds")
 			{
 				playMainMenuAdsTutorial();
 			}
-			if (queueOfTutorial == "GameSceneArcade")
+			if (tutorial == "GameSceneArcade")
 			{
 				playGameSceneArcadeTutorial();
 			}
-			if (queueOfTutorial == "GameSceneNormal")
+			if (tutorial == "GameSceneNormal")
 			{
 				playGameSceneNormalTutorial();
 			}
-			if (queueOfTutorial == "GameSceneShuffle")
+			if (tutorial == "GameSceneShuffle")
 			{
 				playGameSceneShuffleTutorial();
 			}
-			if (queueOfTutorial == "GameSceneBlitz")
+			if (tutorial == "GameSceneBlitz")
 			{
 				playGameSceneBlitzTutorial();
 			}
-			if (queueOfTutorial == "GameSceneRush")
+			if (tutorial == "GameSceneRush")
 			{
 				playGameSceneRushTutorial();
 			}
-			if (queueOfTutorial == "GameSceneHidden")
+			if (tutorial == "GameSceneHidden")
 			{
 				playGameSceneHiddenTutorial();
 			}
@@ -295,7 +295,7 @@ public class TutorialController : MonoBehaviour
 			{
 				paintBalances();
 			}
-			base.transform.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 		}
 	}
 
@@ -337,11 +337,11 @@ public class TutorialController : MonoBehaviour
 			else if (step == 4)
 			{
 				Object.Destroy(tutorialMainMenu4);
-				GameObject gameObject = GameObject.FindGameObjectWithTag("UIManager");
-				UIManager uIManager = (UIManager)gameObject.GetComponent(typeof(UIManager));
+				GameObject screenManagerObj = GameObject.FindGameObjectWithTag("UIManager");
+				UIManager uiManager = (UIManager)screenManagerObj.GetComponent(typeof(UIManager));
 				// Opens the tutorial pack before showing the last step, which points at a level
 				// inside it.
-				uIManager.getClickFromPack(EstadoJuego.estadojuego.getPackIdForTutorial());
+				uiManager.getClickFromPack(EstadoJuego.estadojuego.getPackIdForTutorial());
 				tutorialMainMenu5.SetActive(true);
 				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "MainMenu", "Step6", 1L);
 			}
@@ -352,9 +352,9 @@ public class TutorialController : MonoBehaviour
 				EstadoJuego.estadojuego.setTutorialMainMenuCompleted();
 				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "MainMenu", "Complete", 1L);
 				GoogleAnalyticsV4.instance.LogEvent("First User Funnel", "Tutorial", "Main Menu", 1L);
-				GameObject gameObject2 = GameObject.FindGameObjectWithTag("UIManager");
-				UIManager uIManager2 = (UIManager)gameObject2.GetComponent(typeof(UIManager));
-				uIManager2.getClickFromLevel(EstadoJuego.estadojuego.getLevelIdForTutorial());
+				GameObject screenManagerObj = GameObject.FindGameObjectWithTag("UIManager");
+				UIManager uiManager = (UIManager)screenManagerObj.GetComponent(typeof(UIManager));
+				uiManager.getClickFromLevel(EstadoJuego.estadojuego.getLevelIdForTutorial());
 			}
 			break;
 		case "MainMenuQuick":
@@ -371,7 +371,7 @@ public class TutorialController : MonoBehaviour
 				EstadoJuego.estadojuego.setTutorialMainMenuQuickCompleted();
 				// Destroys the whole controller, so queued tutorials are dropped without being
 				// shown.
-				Object.Destroy(base.transform.gameObject);
+				Object.Destroy(gameObject);
 				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "Quick", "Complete", 1L);
 			}
 			break;
@@ -425,7 +425,7 @@ public class TutorialController : MonoBehaviour
 				// The timer is unpaused before the controller is destroyed; Destroy takes effect
 				// at the end of the frame, so the log call below still runs.
 				unPauseGame();
-				Object.Destroy(base.transform.gameObject);
+				Object.Destroy(gameObject);
 				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameSceneArcade", "Complete", 1L);
 			}
 			break;
@@ -435,7 +435,7 @@ public class TutorialController : MonoBehaviour
 				Object.Destroy(tutorialGameSceneNormal);
 				EstadoJuego.estadojuego.setTutorialGameSceneNormalCompleted();
 				unPauseGame();
-				Object.Destroy(base.transform.gameObject);
+				Object.Destroy(gameObject);
 				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameSceneNormal", "Complete", 1L);
 			}
 			break;
@@ -445,7 +445,7 @@ public class TutorialController : MonoBehaviour
 				Object.Destroy(tutorialGameSceneShuffle);
 				EstadoJuego.estadojuego.setTutorialGameSceneShuffleCompleted();
 				unPauseGame();
-				Object.Destroy(base.transform.gameObject);
+				Object.Destroy(gameObject);
 				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameSceneShuffle", "Complete", 1L);
 			}
 			break;
@@ -455,7 +455,7 @@ public class TutorialController : MonoBehaviour
 				Object.Destroy(tutorialGameSceneBlitz);
 				EstadoJuego.estadojuego.setTutorialGameSceneBlitzCompleted();
 				unPauseGame();
-				Object.Destroy(base.transform.gameObject);
+				Object.Destroy(gameObject);
 				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameSceneBlitz", "Complete", 1L);
 			}
 			break;
@@ -465,7 +465,7 @@ public class TutorialController : MonoBehaviour
 				Object.Destroy(tutorialGameSceneRush);
 				EstadoJuego.estadojuego.setTutorialGameSceneRushCompleted();
 				unPauseGame();
-				Object.Destroy(base.transform.gameObject);
+				Object.Destroy(gameObject);
 				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameSceneRush", "Complete", 1L);
 			}
 			break;
@@ -475,7 +475,7 @@ public class TutorialController : MonoBehaviour
 				Object.Destroy(tutorialGameSceneHiddenLetters);
 				EstadoJuego.estadojuego.setTutorialGameSceneHiddenCompleted();
 				unPauseGame();
-				Object.Destroy(base.transform.gameObject);
+				Object.Destroy(gameObject);
 				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameSceneHidden", "Complete", 1L);
 			}
 			break;
