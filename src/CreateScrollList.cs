@@ -78,7 +78,7 @@ public class CreateScrollList : MonoBehaviour
 			} else {
 				// A last level of -1 means the player came back from quick mode, so that section
 				// is reopened.
-				if (EstadoJuego.estadojuego.getActualLevelUser() == -1) {
+				if (EstadoJuego.estadojuego.getActualLevelUser() == EstadoJuego.MODE_QUICKPLAY) {
 					contentPanelPack.SetActive (false);
 					contentPanelLevel.SetActive (false);
 					contentPanelQuick.SetActive (true);
@@ -94,14 +94,14 @@ public class CreateScrollList : MonoBehaviour
 					contentPanelShop.SetActive (false);
 					// A last level of -10 means arcade. Any other level id encodes its pack as id
 					// / 1000. For example, level 3007 reopens pack 3.
-					if (EstadoJuego.estadojuego.getActualLevelUser () == -10) {
+					if (EstadoJuego.estadojuego.getActualLevelUser () == EstadoJuego.MODE_ARCADE_LIVES) {
 						clickOnPackButton (-10);
 					} else {
 						clickOnPackButton (EstadoJuego.estadojuego.getActualLevelUser () / 1000);
 					}
 
 				}
-				((UIManager)GameObject.FindGameObjectWithTag ("UIManager").GetComponent (typeof(UIManager))).setScreen (EstadoJuego.estadojuego.getActualLevelUser () == -1 ? "quick" : "levels");
+				((UIManager)GameObject.FindGameObjectWithTag ("UIManager").GetComponent (typeof(UIManager))).setScreen (EstadoJuego.estadojuego.getActualLevelUser () == EstadoJuego.MODE_QUICKPLAY ? "quick" : "levels");
 			}  
 			
 			

@@ -191,12 +191,12 @@ public class DisplayBoard : MonoBehaviour {
 		coinsBalance.text = EstadoJuego.estadojuego.getCoinsBalance().ToString();
 
 		// Google Analytics log
-        if (level == -1)
+        if (level == EstadoJuego.MODE_QUICKPLAY)
         {
 			GoogleAnalyticsV4.instance.LogEvent ("Level", "Start", "Quick", 1);
-            GoogleAnalyticsV4.instance.LogEvent("Quick", "Type", EstadoJuego.estadojuego.getLevelType(-1), 1);
-            GoogleAnalyticsV4.instance.LogEvent("Quick", "Difficulty", EstadoJuego.estadojuego.getLevelAmountWords(-1).ToString(), 1);
-            GoogleAnalyticsV4.instance.LogEvent("Quick", "Size", EstadoJuego.estadojuego.getLevelSizeVertical(-1).ToString() + "x" + EstadoJuego.estadojuego.getLevelSizeHorizontal(-1).ToString(), 1);
+            GoogleAnalyticsV4.instance.LogEvent("Quick", "Type", EstadoJuego.estadojuego.getLevelType(EstadoJuego.MODE_QUICKPLAY), 1);
+            GoogleAnalyticsV4.instance.LogEvent("Quick", "Difficulty", EstadoJuego.estadojuego.getLevelAmountWords(EstadoJuego.MODE_QUICKPLAY).ToString(), 1);
+            GoogleAnalyticsV4.instance.LogEvent("Quick", "Size", EstadoJuego.estadojuego.getLevelSizeVertical(EstadoJuego.MODE_QUICKPLAY).ToString() + "x" + EstadoJuego.estadojuego.getLevelSizeHorizontal(EstadoJuego.MODE_QUICKPLAY).ToString(), 1);
 		} else if (level == EstadoJuego.MODE_ARCADE_LIVES) {
 			GoogleAnalyticsV4.instance.LogEvent ("Level", "Start", "Arcade", 1);
 		} else {
@@ -1551,7 +1551,7 @@ public class DisplayBoard : MonoBehaviour {
 			letterFoundAnimation ();
 			// The encourage text is skipped for the word that finishes a level. It is always
 			// possible in level -10.
-			if (wordsToFind.getNumberOfFoundWords() < (wordsToFind.getLengthOfArray() - 1) || EstadoJuego.estadojuego.getActualLevelUser() == -10) {
+			if (wordsToFind.getNumberOfFoundWords() < (wordsToFind.getLengthOfArray() - 1) || EstadoJuego.estadojuego.getActualLevelUser() == EstadoJuego.MODE_ARCADE_LIVES) {
 				encourageTextAnimation ();
 			}
 			// Se comprueba el modo en el que se está

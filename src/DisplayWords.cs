@@ -29,7 +29,7 @@ public class DisplayWords : MonoBehaviour
 		bool reuseWordObjects = false;
 
 		// Level -10 drops the existing word objects, so a full new set is instantiated below.
-		if (EstadoJuego.estadojuego.getActualLevelUser () == -10) {
+		if (EstadoJuego.estadojuego.getActualLevelUser () == EstadoJuego.MODE_ARCADE_LIVES) {
 			wordsFound = 0;
 			wordsInactive = 0;
 			wordClass = null;

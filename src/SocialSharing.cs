@@ -96,7 +96,7 @@ public class SocialSharing : MonoBehaviour
 		string title = EstadoJuego.estadojuego.getDisplayVariableLanguage ("txt_share_level_complete_title");
 		string desc;
 		// -1 marks a quick game with no pack level, so the text without a level or pack is used.
-		if (EstadoJuego.estadojuego.getActualLevelUser() != -1)
+		if (EstadoJuego.estadojuego.getActualLevelUser() != EstadoJuego.MODE_QUICKPLAY)
 		{
 			desc = EstadoJuego.estadojuego.getDisplayVariableLanguage ("txt_share_level_complete_body");
 			// Level numbers pack the pack index in the thousands and a zero-based level below. For
@@ -233,7 +233,7 @@ public class SocialSharing : MonoBehaviour
 	{
 		string title = EstadoJuego.estadojuego.getDisplayVariableLanguage ("txt_share_level_complete_title");
 		string desc;
-		if (EstadoJuego.estadojuego.getActualLevelUser() != -1)
+		if (EstadoJuego.estadojuego.getActualLevelUser() != EstadoJuego.MODE_QUICKPLAY)
 		{
 			desc = EstadoJuego.estadojuego.getDisplayVariableLanguage ("txt_share_level_complete_body");
 			desc = desc.Replace ("%X%", (EstadoJuego.estadojuego.getActualLevelUser() % 1000 + 1).ToString ());

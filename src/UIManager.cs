@@ -532,7 +532,7 @@ public class UIManager : MonoBehaviour
 
 		// A current level of -1 means quick mode, and -10 means arcade. Any other value is a story
 		// level id, logged as text.
-		if(EstadoJuego.estadojuego.getActualLevelUser() == -1){
+		if(EstadoJuego.estadojuego.getActualLevelUser() == EstadoJuego.MODE_QUICKPLAY){
 			GoogleAnalyticsV4.instance.LogEvent("Pause", "Open", "Quick", 1);
 		}else{
 			GoogleAnalyticsV4.instance.LogEvent("Pause", "Open", EstadoJuego.estadojuego.getActualLevelUser().ToString(), 1);
@@ -644,7 +644,7 @@ public class UIManager : MonoBehaviour
 			board = (DisplayBoard) boardController.GetComponent(typeof(DisplayBoard));
 		}
 
-		if(EstadoJuego.estadojuego.getActualLevelUser() == -1){
+		if(EstadoJuego.estadojuego.getActualLevelUser() == EstadoJuego.MODE_QUICKPLAY){
 			GoogleAnalyticsV4.instance.LogEvent("Pause", "Close", "Quick", 1);
 		}else{
 			GoogleAnalyticsV4.instance.LogEvent("Pause", "Close", EstadoJuego.estadojuego.getActualLevelUser().ToString(), 1);
@@ -660,7 +660,7 @@ public class UIManager : MonoBehaviour
 	}
 	public void onTapOnReplayPause(){
 		
-		if(EstadoJuego.estadojuego.getActualLevelUser() == -1){
+		if(EstadoJuego.estadojuego.getActualLevelUser() == EstadoJuego.MODE_QUICKPLAY){
 			GoogleAnalyticsV4.instance.LogEvent("Pause", "Replay", "Quick", 1);
 		}else{
 			GoogleAnalyticsV4.instance.LogEvent("Pause", "Replay", EstadoJuego.estadojuego.getActualLevelUser().ToString(), 1);
@@ -668,7 +668,7 @@ public class UIManager : MonoBehaviour
 		
 		// Arcade replay does not reload the board. It returns to the main menu, where arcade is
 		// entered again.
-		if(EstadoJuego.estadojuego.getActualLevelUser() == -10){
+		if(EstadoJuego.estadojuego.getActualLevelUser() == EstadoJuego.MODE_ARCADE_LIVES){
 			GoogleAnalyticsV4.instance.LogEvent("Pause", "Replay", "Arcade", 1);
 
 			// Enter mode 0 is the normal timed entry. The entries paid for by video or coins (mode
@@ -718,7 +718,7 @@ public class UIManager : MonoBehaviour
 	}
 	public void onTapOnQuitPause(){
 		// Quitting arcade in normal mode starts the same cooldown as replaying it.
-		if(EstadoJuego.estadojuego.getActualLevelUser() == -10 && EstadoJuego.estadojuego.getArcadeEnterMode() == 0){ //Only update if normal
+		if(EstadoJuego.estadojuego.getActualLevelUser() == EstadoJuego.MODE_ARCADE_LIVES && EstadoJuego.estadojuego.getArcadeEnterMode() == 0){ //Only update if normal
 			DateTime? time1 = EstadoJuego.estadojuego.getTimeWhenConnected();
 			DateTime time1Aux = time1.HasValue ? time1.Value : DateTime.MinValue;
 			
@@ -738,7 +738,7 @@ public class UIManager : MonoBehaviour
 		board.showInterstitial();
 		
 		// Both branches leave for the main menu. Only the analytics label differs.
-		if(EstadoJuego.estadojuego.getActualLevelUser() == -1){
+		if(EstadoJuego.estadojuego.getActualLevelUser() == EstadoJuego.MODE_QUICKPLAY){
 			GoogleAnalyticsV4.instance.LogEvent("Pause", "Quit", "Quick", 1);
 			
 			if(EstadoJuego.estadojuego.getSound_setting()){
@@ -787,7 +787,7 @@ public class UIManager : MonoBehaviour
 			board = (DisplayBoard) boardController.GetComponent(typeof(DisplayBoard));
 		}
 		
-		if(EstadoJuego.estadojuego.getActualLevelUser() == -1){
+		if(EstadoJuego.estadojuego.getActualLevelUser() == EstadoJuego.MODE_QUICKPLAY){
 			GoogleAnalyticsV4.instance.LogEvent("Shop", "Close", "Quick", 1);
 		}else{
 			// The non-quick branch logs under the "Pause" category with the level id.
@@ -812,7 +812,7 @@ public class UIManager : MonoBehaviour
 			board = (DisplayBoard) boardController.GetComponent(typeof(DisplayBoard));
 		}
 
-		if(EstadoJuego.estadojuego.getActualLevelUser() == -1){
+		if(EstadoJuego.estadojuego.getActualLevelUser() == EstadoJuego.MODE_QUICKPLAY){
 			GoogleAnalyticsV4.instance.LogEvent("Start Level PopUp", "Play", "Quick", 1);
 		}else{
 			GoogleAnalyticsV4.instance.LogEvent("Start Level PopUp", "Play", EstadoJuego.estadojuego.getActualLevelUser().ToString(), 1);
@@ -859,7 +859,7 @@ public class UIManager : MonoBehaviour
 			board.showInterstitial();
 		}
 
-		if(EstadoJuego.estadojuego.getActualLevelUser() == -1){
+		if(EstadoJuego.estadojuego.getActualLevelUser() == EstadoJuego.MODE_QUICKPLAY){
 			GoogleAnalyticsV4.instance.LogEvent("Level Complete", "Replay", "Quick", 1);
 		}else{
 			GoogleAnalyticsV4.instance.LogEvent("Level Complete", "Replay", EstadoJuego.estadojuego.getActualLevelUser().ToString(), 1);
@@ -900,7 +900,7 @@ public class UIManager : MonoBehaviour
 			board.showInterstitial();
 		}
 
-		if(EstadoJuego.estadojuego.getActualLevelUser() == -1){
+		if(EstadoJuego.estadojuego.getActualLevelUser() == EstadoJuego.MODE_QUICKPLAY){
 			GoogleAnalyticsV4.instance.LogEvent("Level Complete", "Next", "Quick", 1);
 		}else{
 			GoogleAnalyticsV4.instance.LogEvent("Level Complete", "Next", EstadoJuego.estadojuego.getActualLevelUser().ToString(), 1);
@@ -950,9 +950,9 @@ public class UIManager : MonoBehaviour
 			board.showInterstitial();
 		}
 		
-		if(EstadoJuego.estadojuego.getActualLevelUser() == -1){
+		if(EstadoJuego.estadojuego.getActualLevelUser() == EstadoJuego.MODE_QUICKPLAY){
 			GoogleAnalyticsV4.instance.LogEvent("Level Complete", "Quit", "Quick", 1);
-		}else if(EstadoJuego.estadojuego.getActualLevelUser() == -10){
+		}else if(EstadoJuego.estadojuego.getActualLevelUser() == EstadoJuego.MODE_ARCADE_LIVES){
 			// Quitting from the arcade end screen is logged as a completed arcade level.
 			GoogleAnalyticsV4.instance.LogEvent("Level", "Completed", "Arcade", 1);
 		}else{
@@ -982,14 +982,14 @@ public class UIManager : MonoBehaviour
 		// cached it.
 		this.board.showInterstitial();
 
-		if(EstadoJuego.estadojuego.getActualLevelUser() == -1){
+		if(EstadoJuego.estadojuego.getActualLevelUser() == EstadoJuego.MODE_QUICKPLAY){
 			GoogleAnalyticsV4.instance.LogEvent("Level Failed", "Quit", "Quick", 1);
 		}else{
 			GoogleAnalyticsV4.instance.LogEvent("Level Failed", "Quit", EstadoJuego.estadojuego.getActualLevelUser().ToString(), 1);
 		}
 		
 		// Both branches do the same thing. Only the logging above depends on the mode.
-		if(EstadoJuego.estadojuego.getActualLevelUser() == -1){
+		if(EstadoJuego.estadojuego.getActualLevelUser() == EstadoJuego.MODE_QUICKPLAY){
 			if(EstadoJuego.estadojuego.getSound_setting()){
 				SoundManager.SM.playClickSound();
 			}
@@ -1015,7 +1015,7 @@ public class UIManager : MonoBehaviour
 	public void onTapOnReplayLevelFailed(){
 		this.board.showInterstitial();
 		
-		if(EstadoJuego.estadojuego.getActualLevelUser() == -1){
+		if(EstadoJuego.estadojuego.getActualLevelUser() == EstadoJuego.MODE_QUICKPLAY){
 			GoogleAnalyticsV4.instance.LogEvent("Level Failed", "Replay", "Quick", 1);
 		}else{
 			GoogleAnalyticsV4.instance.LogEvent("Level Failed", "Replay", EstadoJuego.estadojuego.getActualLevelUser().ToString(), 1);
@@ -1045,7 +1045,7 @@ public class UIManager : MonoBehaviour
 	 */
 	public void onTapOnCloseAchievement(){
 
-		if(EstadoJuego.estadojuego.getActualLevelUser() == -1){
+		if(EstadoJuego.estadojuego.getActualLevelUser() == EstadoJuego.MODE_QUICKPLAY){
 			GoogleAnalyticsV4.instance.LogEvent("Achievement PopUp", "Close", "Quick", 1);
 		}else{
 			GoogleAnalyticsV4.instance.LogEvent("Achievement PopUp", "Quit", EstadoJuego.estadojuego.getActualLevelUser().ToString(), 1);
@@ -1082,7 +1082,7 @@ public class UIManager : MonoBehaviour
 	 * ON TAP ON CLOSE LETTER POP UP
 	 */
 	public void onTapOnCloseLetter(){
-		if(EstadoJuego.estadojuego.getActualLevelUser() == -1){
+		if(EstadoJuego.estadojuego.getActualLevelUser() == EstadoJuego.MODE_QUICKPLAY){
 			GoogleAnalyticsV4.instance.LogEvent("Letter PopUp", "Close", "Quick", 1);
 		}else{
 			GoogleAnalyticsV4.instance.LogEvent("Letter PopUp", "Quit", EstadoJuego.estadojuego.getActualLevelUser().ToString(), 1);
@@ -1104,7 +1104,7 @@ public class UIManager : MonoBehaviour
 
 	//RATE US POP UP
 	public void onTapOnRateNowRate(){
-		if(EstadoJuego.estadojuego.getActualLevelUser() == -1){
+		if(EstadoJuego.estadojuego.getActualLevelUser() == EstadoJuego.MODE_QUICKPLAY){
 			GoogleAnalyticsV4.instance.LogEvent("Rate PopUp", "Tap", "Rate", 1);
 		}else{
 			GoogleAnalyticsV4.instance.LogEvent("Rate PopUp", "Tap", "Rate", 1);
@@ -1115,7 +1115,7 @@ public class UIManager : MonoBehaviour
 		nextActionAfterRateUs();
 	}
 	public void onTapOnLaterRate(){
-		if(EstadoJuego.estadojuego.getActualLevelUser() == -1){
+		if(EstadoJuego.estadojuego.getActualLevelUser() == EstadoJuego.MODE_QUICKPLAY){
 			GoogleAnalyticsV4.instance.LogEvent("Rate PopUp", "Tap", "Later", 1);
 		}else{
 			GoogleAnalyticsV4.instance.LogEvent("Rate PopUp", "Tap", "Later", 1);
@@ -1128,7 +1128,7 @@ public class UIManager : MonoBehaviour
 		nextActionAfterRateUs();
 	}
 	public void onTapOnNeverRate(){
-		if(EstadoJuego.estadojuego.getActualLevelUser() == -1){
+		if(EstadoJuego.estadojuego.getActualLevelUser() == EstadoJuego.MODE_QUICKPLAY){
 			GoogleAnalyticsV4.instance.LogEvent("Rate PopUp", "Tap", "Never", 1);
 		}else{
 			GoogleAnalyticsV4.instance.LogEvent("Rate PopUp", "Tap", "Never", 1);
@@ -1191,7 +1191,7 @@ public class UIManager : MonoBehaviour
 		GoogleAnalyticsV4.instance.LogEvent("Story", "Open", "Arcade", 1);
 
 		// -10 is the arcade level marker that the board and the pause handlers check for.
-		EstadoJuego.estadojuego.setActualLevelUser(-10);
+		EstadoJuego.estadojuego.setActualLevelUser(EstadoJuego.MODE_ARCADE_LIVES);
 		screen = "board";
 		Application.LoadLevel("Board");
 	}
@@ -1257,7 +1257,7 @@ public class UIManager : MonoBehaviour
 			// not-enough-coins pop-up and the back key treats the screen as the shop.
 			if(EstadoJuego.estadojuego.performArcadePurchase()){
 				GoogleAnalyticsV4.instance.LogEvent("Arcade", "Start", "Coins", 1);
-				EstadoJuego.estadojuego.setActualLevelUser(-10);
+				EstadoJuego.estadojuego.setActualLevelUser(EstadoJuego.MODE_ARCADE_LIVES);
 				EstadoJuego.estadojuego.setArcadeEnterMode(2);
 				getClickFromArcadeLevelPack();
 			}else{
@@ -1297,7 +1297,7 @@ public class UIManager : MonoBehaviour
 	 * 
 	 */
 	public void getClickFromCoinsInBoards(){
-		if(EstadoJuego.estadojuego.getActualLevelUser() == -1){
+		if(EstadoJuego.estadojuego.getActualLevelUser() == EstadoJuego.MODE_QUICKPLAY){
 			GoogleAnalyticsV4.instance.LogEvent("Shop", "Open", "Quick", 1);
 		}else{
 			GoogleAnalyticsV4.instance.LogEvent("Pause", "Open", EstadoJuego.estadojuego.getActualLevelUser().ToString(), 1);

@@ -75,7 +75,7 @@ public class WordFind : MonoBehaviour {
 	{
 		// Level -10 takes the hide ratio from the Board object; other levels use per-level
 		// settings.
-		if(EstadoJuego.estadojuego.getActualLevelUser() == -10){
+		if(EstadoJuego.estadojuego.getActualLevelUser() == EstadoJuego.MODE_ARCADE_LIVES){
 			if(board == null){
 				GameObject gmObj = GameObject.FindGameObjectWithTag("Board");
 				board = (DisplayBoard) gmObj.GetComponent(typeof(DisplayBoard));
