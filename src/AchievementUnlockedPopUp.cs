@@ -6,15 +6,15 @@ public class AchievementUnlockedPopUp : MonoBehaviour
 	public Text title;
     public Image achievementIcon;
 
-	public void seTitle(string a)
+	public void setTitle(string name)
 	{
-		title.text = a;
+		title.text = name;
     }
 
-    public void setImage(int a)
+    public void setImage(int achievementId)
     {
         // The icon path uses the ID padded to five digits, so 3002 loads
         // "Sprites/img_achievement_03002".
-        achievementIcon.sprite = Resources.Load<Sprite>("Sprites/img_achievement_" + a.ToString("00000"));
+        achievementIcon.sprite = Resources.Load<Sprite>("Sprites/img_achievement_" + achievementId.ToString("00000"));
     }
 }

@@ -140,9 +140,9 @@ public class CreateScrollList : MonoBehaviour
 			// This is the number of seconds left, counted against the whole seconds already
 			// passed. For example, with a deadline of 135 at time 20.4, it gives 115, which shows
 			// as "01:55".
-			float fractional = timeForArcade - (int)Mathf.Floor (time);
-			string minutes = Mathf.Floor (fractional / 60).ToString ("00");
-			string seconds = Mathf.Floor (fractional % 60).ToString ("00");
+			float secondsLeft = timeForArcade - (int)Mathf.Floor (time);
+			string minutes = Mathf.Floor (secondsLeft / 60).ToString ("00");
+			string seconds = Mathf.Floor (secondsLeft % 60).ToString ("00");
 			string madeTime = minutes + ":" + seconds;
 			timeForArcadeText.text = EstadoJuego.estadojuego.getDisplayVariableLanguage ("txt_btn_arcade_time") + "   " + madeTime;
 		} else if (timeForArcade > 0 && timeForArcadeText !=null)  {
@@ -625,13 +625,10 @@ public class CreateScrollList : MonoBehaviour
 		if (contentPanelQuick.activeSelf) {
 			return;
 		}
-		QuickModeController quickController = null;
-		if (quickController == null){
-			// Quick mode has no serialized reference. It is found by the "QuickMode" tag, and its
-			// selector is reset each time the section opens.
-			GameObject objQuick = GameObject.FindGameObjectWithTag("QuickMode");
-			quickController = (QuickModeController) objQuick.GetComponent (typeof(QuickModeController));
-		}
+		// Quick mode has no serialized reference. It is found by the "QuickMode" tag, and its
+		// selector is reset each time the section opens.
+		GameObject objQuick = GameObject.FindGameObjectWithTag("QuickMode");
+		QuickModeController quickController = (QuickModeController) objQuick.GetComponent (typeof(QuickModeController));
 		contentPanelPack.SetActive(false);
 		contentPanelLevel.SetActive(false);
 		contentPanelQuick.SetActive(true);
@@ -810,7 +807,7 @@ public class CreateScrollList : MonoBehaviour
 			achievementToShare = achievementsUnlocked [0];
 			achievementsUnlocked.RemoveAt (0);
 			AchievementUnlockedPopUp popUpAux = (AchievementUnlockedPopUp)achievementUnlockedPanel.GetComponent (typeof(AchievementUnlockedPopUp));
-			popUpAux.seTitle (achievementToShare.Name);
+			popUpAux.setTitle (achievementToShare.Name);
 			popUpAux.setImage (achievementToShare.AchievementID);
 			if (EstadoJuego.estadojuego.getSound_setting ()) {
 				SoundManager.SM.playAchievementSound();

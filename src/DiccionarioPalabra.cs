@@ -17,7 +17,6 @@ public class DiccionarioPalabra{
 		lang = idiom;
 		catID = cat;
 		char[] delimitador = {','};
-		word = new string[cad_pal.Split(delimitador).Length];
 		word = cad_pal.Split(delimitador);
 		alphabet = alph;
 	}

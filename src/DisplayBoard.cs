@@ -2125,7 +2125,7 @@ public class DisplayBoard : MonoBehaviour {
 			this.achievementToShare = this.achievementsUnlocked[0]; 
 			this.achievementsUnlocked.RemoveAt(0);
 			AchievementUnlockedPopUp achievementPopUp = (AchievementUnlockedPopUp) achievementUnlockedPanel.GetComponent(typeof(AchievementUnlockedPopUp));
-			achievementPopUp.seTitle(achievementToShare.Name);
+			achievementPopUp.setTitle(achievementToShare.Name);
 			achievementPopUp.setImage(achievementToShare.AchievementID);
             if (EstadoJuego.estadojuego.getSound_setting())
             {

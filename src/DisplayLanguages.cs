@@ -9,16 +9,13 @@ public class DisplayLanguages{
 	/// </summary>
 	public DisplayLanguages(string listAux){
 		char[] sep = { ';' };
-		variables = new string[listAux.Split (sep).Length];
 		variables = listAux.Split (sep);
 	}
 
 	public string getValorVarLanguage(string name){
 		char[] sep = { ':' };
-		string[] parts = new string[2];
-
 		for (int i = 0; i < variables.Length; i++){
-			parts = variables[i].Split(sep);
+			string[] parts = variables[i].Split(sep);
 			if (parts[0].CompareTo(name) == 0){
 				return parts[1];
 			}
