@@ -1147,7 +1147,7 @@ public class EstadoJuego : MonoBehaviour
 
 	public void incrementAchievement(string googleID, int steps)
 	{
-		social.incrmenetAchievement(googleID, steps);
+		social.incrementAchievement(googleID, steps);
 	}
 
 	/// <summary>

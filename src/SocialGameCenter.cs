@@ -228,23 +228,20 @@ public class SocialGameCenter {
 	/// <summary>
 	/// Always returns true; the report result is not checked.
 	/// </summary>
-	public bool unlockAchievement(string a){
-		bool returnBool = true;
-		GKAchievementReporter.ReportAchievement (a, 100.0f, true);
-		return returnBool;
+	public bool unlockAchievement(string achievementId){
+		GKAchievementReporter.ReportAchievement (achievementId, 100.0f, true);
+		return true;
 	}
 
-	public bool incrmenetAchievement(string a, float steps){
-		bool returnBool = true;
-		GKAchievementReporter.ReportAchievement (a, steps,true);
-		return returnBool;
+	public bool incrementAchievement(string achievementId, float steps){
+		GKAchievementReporter.ReportAchievement (achievementId, steps,true);
+		return true;
 	}
 
 	/// <summary>
 	/// Always returns -1; the report outcome is only logged.
 	/// </summary>
 	public int submitScoreToLeaderboard(int scoreToSubmit){
-		int finalPosition = -1;
 		switch (EstadoJuego.estadojuego.getActualLanguage()) {
 		case ("es"):
 			Social.ReportScore (scoreToSubmit, spanishLeaderboard, (bool success) => {					
@@ -279,7 +276,7 @@ public class SocialGameCenter {
 		default:
 			break;
 		}
-		return finalPosition;
+		return -1;
 	}
 
 

@@ -102,7 +102,7 @@ public class SocialSharing : MonoBehaviour
 			// Level numbers pack the pack index in the thousands and a zero-based level below. For
 			// example, 2004 shows as level 5 of the pack whose title key is txt_pack_title_002.
 			desc = desc.Replace ("%X%", (EstadoJuego.estadojuego.getActualLevelUser() % 1000 + 1).ToString ());
-			desc = desc.Replace ("%Y%", EstadoJuego.estadojuego.getDisplayVariableLanguage ("txt_pack_title_" + ((int)(EstadoJuego.estadojuego.getActualLevelUser() / 1000)).ToString ("000")));
+			desc = desc.Replace ("%Y%", EstadoJuego.estadojuego.getDisplayVariableLanguage ("txt_pack_title_" + (EstadoJuego.estadojuego.getActualLevelUser() / 1000).ToString ("000")));
 		}
 		else
 		{
@@ -127,8 +127,7 @@ public class SocialSharing : MonoBehaviour
 		if (FB.IsLoggedIn) {
 			checkForInformation();
 			// Every share links to the same fixed address.
-			string strLinkSupportingReferrerTracking = Link; 
-			FB.Feed(string.Empty, strLinkSupportingReferrerTracking, title, description, desc, imageLink, string.Empty, string.Empty, string.Empty, string.Empty, null, LogCallback);
+			FB.Feed(string.Empty, Link, title, description, desc, imageLink, string.Empty, string.Empty, string.Empty, string.Empty, null, LogCallback);
 		} else {
 			FB.Login("public_profile,email", LoginCallback);
 		}
@@ -154,8 +153,7 @@ public class SocialSharing : MonoBehaviour
 		
 		if (FB.IsLoggedIn) {
 			checkForInformation();
-			string strLinkSupportingReferrerTracking = Link; 
-			FB.Feed(string.Empty, strLinkSupportingReferrerTracking, title, description, desc, imageLink, string.Empty, string.Empty, string.Empty, string.Empty, null, LogCallback);
+			FB.Feed(string.Empty, Link, title, description, desc, imageLink, string.Empty, string.Empty, string.Empty, string.Empty, null, LogCallback);
 		} else {
 			FB.Login("public_profile,email", LoginCallback);
 		}
@@ -170,14 +168,13 @@ public class SocialSharing : MonoBehaviour
 		string description = EstadoJuego.estadojuego.getDisplayVariableLanguage ("txt_share_description");
 		// The pack index comes from the current level number divided by 1000, and the same letter
 		// ID picks both the image name and the text.
-		string imageLink = "http://share-host.example/sharing_images/img_mainMenu_letter_" + EstadoJuego.estadojuego.getPackLetterID (((int)(EstadoJuego.estadojuego.getActualLevelUser() / 1000))) + ".png";
+		string imageLink = "http://share-host.example/sharing_images/img_mainMenu_letter_" + EstadoJuego.estadojuego.getPackLetterID (EstadoJuego.estadojuego.getActualLevelUser() / 1000) + ".png";
 		// Any "000" in the letter ID's text is removed before it is put into the message.
-		desc = desc.Replace ("%X%", EstadoJuego.estadojuego.getPackLetterID (((int)(EstadoJuego.estadojuego.getActualLevelUser() / 1000))).ToString().Replace("000", string.Empty));
+		desc = desc.Replace ("%X%", EstadoJuego.estadojuego.getPackLetterID (EstadoJuego.estadojuego.getActualLevelUser() / 1000).Replace("000", string.Empty));
 
 		if (FB.IsLoggedIn) {
 			checkForInformation();
-			string strLinkSupportingReferrerTracking = Link; 
-			FB.Feed(string.Empty, strLinkSupportingReferrerTracking, title, description, desc, imageLink, string.Empty, string.Empty, string.Empty, string.Empty, null, LogCallback);
+			FB.Feed(string.Empty, Link, title, description, desc, imageLink, string.Empty, string.Empty, string.Empty, string.Empty, null, LogCallback);
 		} else {
 			FB.Login("public_profile,email", LoginCallback);
 		}
@@ -214,8 +211,7 @@ public class SocialSharing : MonoBehaviour
 		
 		if (FB.IsLoggedIn) {
 			checkForInformation();
-			string strLinkSupportingReferrerTracking = Link; 
-			FB.Feed(string.Empty, strLinkSupportingReferrerTracking, title, description, desc, imageLink, string.Empty, string.Empty, string.Empty, string.Empty, null, LogCallback);
+			FB.Feed(string.Empty, Link, title, description, desc, imageLink, string.Empty, string.Empty, string.Empty, string.Empty, null, LogCallback);
 		} else {
 			FB.Login("public_profile,email", LoginCallback);
 		}
@@ -237,7 +233,7 @@ public class SocialSharing : MonoBehaviour
 		{
 			desc = EstadoJuego.estadojuego.getDisplayVariableLanguage ("txt_share_level_complete_body");
 			desc = desc.Replace ("%X%", (EstadoJuego.estadojuego.getActualLevelUser() % 1000 + 1).ToString ());
-			desc = desc.Replace ("%Y%", EstadoJuego.estadojuego.getDisplayVariableLanguage ("txt_pack_title_" + ((int)(EstadoJuego.estadojuego.getActualLevelUser() / 1000)).ToString ("000")));
+			desc = desc.Replace ("%Y%", EstadoJuego.estadojuego.getDisplayVariableLanguage ("txt_pack_title_" + (EstadoJuego.estadojuego.getActualLevelUser() / 1000).ToString ("000")));
 		}
 		else
 		{
@@ -277,7 +273,7 @@ public class SocialSharing : MonoBehaviour
 		string title = EstadoJuego.estadojuego.getDisplayVariableLanguage ("txt_share_letter_unlocked_title");
 		string desc = EstadoJuego.estadojuego.getDisplayVariableLanguage ("txt_share_letter_unlocked_body");
 
-		desc = desc.Replace ("%X%", EstadoJuego.estadojuego.getPackLetterID (((int)(EstadoJuego.estadojuego.getActualLevelUser() / 1000))).ToString().Replace("000", string.Empty));
+		desc = desc.Replace ("%X%", EstadoJuego.estadojuego.getPackLetterID (EstadoJuego.estadojuego.getActualLevelUser() / 1000).Replace("000", string.Empty));
 		
 		Application.OpenURL(Address + 
 		                    "?text=" + WWW.EscapeURL(title + " " + desc) + "&amp;url=" + WWW.EscapeURL("	") + "&amp;related=" + WWW.EscapeURL("	"));
