@@ -5,9 +5,9 @@ using System.IO;
 using Parse;
 using PreviewLabs;
 
-public class Server : object 
+public class Server
 {
-	private class FailedServerCalls : object 
+	private class FailedServerCalls
 	{
 		private string obj;
 		private string action;
@@ -20,16 +20,16 @@ public class Server : object
 			parameters = string.Empty;
 		}
 		
-		public FailedServerCalls(string o, string a, string p)
+		public FailedServerCalls(string objAux, string actionAux, string parametersAux)
 		{
-			obj = o;
-			action = a;
-			parameters = p;
+			obj = objAux;
+			action = actionAux;
+			parameters = parametersAux;
 		}
 
-		public void setObj(string a)
+		public void setObj(string objAux)
 		{
-			obj = a;
+			obj = objAux;
 		}
 
 		public string getObj()
@@ -37,9 +37,9 @@ public class Server : object
 			return obj;
 		}
 
-		public void setAction(string a)
+		public void setAction(string actionAux)
 		{
-			action = a;
+			action = actionAux;
 		}
 
 		public string getAction()
@@ -47,9 +47,9 @@ public class Server : object
 			return action;
 		}
 
-		public void setParameters(string a)
+		public void setParameters(string parametersAux)
 		{
-			parameters = a;
+			parameters = parametersAux;
 		}
 
 		public string getParameters()
@@ -757,9 +757,9 @@ public class Server : object
 							finish.Add(fl);
 						}
 					}
-					foreach(FailedServerCalls fll in finish)
+					foreach(FailedServerCalls merged in finish)
 					{
-						levelModify.Remove(fll);
+						levelModify.Remove(merged);
 					}
 					paramSubmit = fs.getParameters().Split(';');
 					Debug.Log("En cola: Submit level desde file");
@@ -833,7 +833,6 @@ public class Server : object
 				{
 					string line;
 					line = EstadoJuego.DecryptData(sr.ReadLine(), true);
-					parameters = new string[2];
 					
 					while( line != null )
 					{
@@ -934,8 +933,8 @@ public class Server : object
 		
 		if(!File.Exists(rutaServerCall))
 		{
-			FileInfo lab = new FileInfo(Application.persistentDataPath);
-			lab.Directory.Create();
+			FileInfo dataPath = new FileInfo(Application.persistentDataPath);
+			dataPath.Directory.Create();
 			File.WriteAllText(rutaServerCall, string.Empty);
 		}
 		
