@@ -32,14 +32,12 @@ public class AchievementController
     /// </summary>
     public List<AchievementLocal> getOrderedListOfAchievements()
     {
-        // This is the same list reference, not a copy.
-        List<AchievementLocal> orderedList = listOfAchievements;
-        orderedList.Sort(delegate(AchievementLocal x, AchievementLocal y)
+        listOfAchievements.Sort(delegate(AchievementLocal x, AchievementLocal y)
                         {
                             return x.Position.CompareTo(y.Position);
                         }
         );
-        return orderedList;
+        return listOfAchievements;
     }
 	
 	public void addAchievement(AchievementLocal ach)
@@ -608,7 +606,7 @@ public class AchievementController
     /// Replaces the local state of every achievement with the server copy, whatever the local
     /// progress.
     /// </summary>
-    private void googleOverwritteValuesWithServer()
+    private void googleOverwriteValuesWithServer()
     {
         foreach (AchievementLocal achievement in listOfAchievements)
         {
@@ -631,7 +629,7 @@ public class AchievementController
             case "local":
                 return null;
             case "server":
-                googleOverwritteValuesWithServer();
+                googleOverwriteValuesWithServer();
                 return null;
             case "local-server":
                 // The status is set before merging, so a merge that throws is not retried as

@@ -196,9 +196,9 @@ public class AchievementLocal
     /// <summary>
     /// Saves right away. This does not unlock anything; isUnlockedNow decides that.
     /// </summary>
-    public void incrementLocalProgress(int a)
+    public void incrementLocalProgress(int increment)
     {
-        this.localProgress += a;
+        this.localProgress += increment;
 
         if (this.unlocked)
             PreviewLabs.PlayerPrefs.SetString("ACHIEVEMENTS_"+(AchievementID), "1;" + LocalProgress + ";" + ServerProgress);
