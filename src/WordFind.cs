@@ -87,7 +87,7 @@ public class WordFind : MonoBehaviour {
 				int sizeOfHidden = (int) (realValue.Length * (((double)arcadeRatioHidden)/100));
 								
 				int i = 0;
-				valueToShow = (string) realValue.Clone();
+				valueToShow = realValue;
 				
 				while(i < sizeOfHidden){
 					int positionToRemove = UnityEngine.Random.Range (0, realValue.Length);
@@ -104,17 +104,17 @@ public class WordFind : MonoBehaviour {
 				}
 
 			} else {
-				valueToShow = (string) realValue.Clone();
+				valueToShow = realValue;
 			}
 		
-			valueToShowRush = (string) valueToShow.Clone();
+			valueToShowRush = valueToShow;
 			setValueToShow ();
 		} else {
 			if(EstadoJuego.estadojuego.getHiddenLetters(EstadoJuego.estadojuego.getActualLevelUser())){
 				int sizeOfHidden = (int) (realValue.Length * (((double)EstadoJuego.estadojuego.getRatioOfHiddenLetters(EstadoJuego.estadojuego.getActualLevelUser()))/100));
 				
 				int i = 0;
-				valueToShow = (string) realValue.Clone();
+				valueToShow = realValue;
 				
 				while(i < sizeOfHidden){
 					int positionToRemove = UnityEngine.Random.Range (0, realValue.Length);
@@ -129,12 +129,12 @@ public class WordFind : MonoBehaviour {
 				}
 				
 			} else {
-				valueToShow = (string) realValue.Clone();
+				valueToShow = realValue;
 			}
 
 			// Snapshot of the hidden form, so updateValue replaces the suffix instead of stacking
 			// suffixes.
-			valueToShowRush = (string) valueToShow.Clone();
+			valueToShowRush = valueToShow;
 			setValueToShow ();
 		}
 	}
