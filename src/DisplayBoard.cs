@@ -447,18 +447,18 @@ public class DisplayBoard : MonoBehaviour {
 				// Up to 5 random fillers are tried on one layout. If none passes, postBoardCreated
 				// stays false and the outer loop builds a completely new layout.
 				while (cont < 5) {
-					bool isValid = false;
+					bool anyWordInvalid = false;
 
 					// Check for all words
 					foreach (string word in wordsToFind.getWords()) {
-						// isValid is set true as soon as any word does not appear exactly once.
-						// Only a filler where every word passes is kept.
+						// anyWordInvalid is set true as soon as any word does not appear exactly
+						// once. Only a filler where every word passes is kept.
 						if (!this.checkIfValid (boardAuxPost, word)) {
-							isValid = true;
+							anyWordInvalid = true;
 						}
 					}
 
-					if (!isValid) {
+					if (!anyWordInvalid) {
 						postBoardCreated = true;
 						cont = 5;
 					} else {
@@ -481,17 +481,13 @@ public class DisplayBoard : MonoBehaviour {
 	/// </summary>
 	/// <returns>The in auxiliary board.</returns>
 	/// <param name="boardAux">Board auxiliary.</param>
-	/// <param name="dir">Dirreciton.</param>
+	/// <param name="dir">Direction.</param>
 	/// <param name="Posx">Posx.</param>
 	/// <param name="Posy">Posy.</param>
-	/// <param name="wordInBoard">Word surrent.</param>
+	/// <param name="wordInBoard">Current word.</param>
 
 	private string[,] writeInBoardAux(string[,] boardAux, int dir, int Posx, int Posy, string wordInBoard){
-		// The new array is thrown away on the next line. boardAux1 then refers to the caller's
-		// array, so the letters are written into boardAux itself and the caller sees them.
-		string[,] boardAux1 = new string[sizeVertical, sizeHorizontal];
-		boardAux1 = boardAux;
-
+		// The letters are written into boardAux itself, so the caller sees them.
 		// The first index is called Posx but is the row index of the array. Case 0 moves along
 		// that index, case 1 along the second index, case 2 adds one to both, and case 3 subtracts
 		// one from the first and adds one to the second.
@@ -500,7 +496,7 @@ public class DisplayBoard : MonoBehaviour {
 				int i = Posx;
 				int n = 0;
 				while(i < wordInBoard.Length+Posx){
-					boardAux1[i, Posy]=wordInBoard[n].ToString();
+					boardAux[i, Posy]=wordInBoard[n].ToString();
 					i++;
 					n++;
 				}
@@ -509,7 +505,7 @@ public class DisplayBoard : MonoBehaviour {
 				int j = Posy;
 				int m = 0;
 				while(j < wordInBoard.Length+Posy){
-					boardAux1[Posx, j]=wordInBoard[m].ToString();
+					boardAux[Posx, j]=wordInBoard[m].ToString();
 					j++;
 					m++;
 				}
@@ -519,7 +515,7 @@ public class DisplayBoard : MonoBehaviour {
 				int b = Posy;
 				int c = 0;
 				while(a < wordInBoard.Length+Posx){
-					boardAux1[a, b]=wordInBoard[c].ToString();
+					boardAux[a, b]=wordInBoard[c].ToString();
 					a++;
 					b++;
 					c++;
@@ -530,14 +526,14 @@ public class DisplayBoard : MonoBehaviour {
 				int y = Posy;
 				int z = 0;
 				while(y < wordInBoard.Length+Posy){
-					boardAux1[x, y]=wordInBoard[z].ToString();
+					boardAux[x, y]=wordInBoard[z].ToString();
 					x--;
 					y++;
 					z++;
 				}
 				break;
 		}
-		return boardAux1;
+		return boardAux;
 	}
 	/// <summary>
 	/// Checks if the board is valid.
