@@ -674,18 +674,18 @@ public class UIManager : MonoBehaviour
 			// Enter mode 0 is the normal timed entry. The entries paid for by video or coins (mode
 			// 2 is set for coins) do not restart the cooldown.
 			if(EstadoJuego.estadojuego.getArcadeEnterMode() == 0){ //Only update if normal
-				DateTime? time1 = EstadoJuego.estadojuego.getTimeWhenConnected();
-				DateTime time1Aux = time1.HasValue ? time1.Value : DateTime.MinValue;
+				DateTime? timeWhenConnected = EstadoJuego.estadojuego.getTimeWhenConnected();
+				DateTime timeWhenConnectedAux = timeWhenConnected.HasValue ? timeWhenConnected.Value : DateTime.MinValue;
 				
-				DateTime? time2 = EstadoJuego.estadojuego.getLastConnectionTime();
-				DateTime time2Aux = time2.HasValue ? time2.Value : DateTime.MinValue;
+				DateTime? lastConnectionTime = EstadoJuego.estadojuego.getLastConnectionTime();
+				DateTime lastConnectionTimeAux = lastConnectionTime.HasValue ? lastConnectionTime.Value : DateTime.MinValue;
 				
 				// Both timestamps must be known, or the next-arcade time is left as it is.
-				if(time1Aux != DateTime.MinValue && time2Aux != DateTime.MinValue){
+				if(timeWhenConnectedAux != DateTime.MinValue && lastConnectionTimeAux != DateTime.MinValue){
 					// Next time = last connection time + seconds since connecting + configured
 					// wait. For example, last connection at 09:00:00, 300 s elapsed since
 					// connecting, and a 600 s wait give 09:15:00.
-					DateTime finalWaitTime = time2Aux.AddSeconds((DateTime.UtcNow - time1Aux).TotalSeconds + EstadoJuego.estadojuego.getArcadeConfigNextTime());
+					DateTime finalWaitTime = lastConnectionTimeAux.AddSeconds((DateTime.UtcNow - timeWhenConnectedAux).TotalSeconds + EstadoJuego.estadojuego.getArcadeConfigNextTime());
 					EstadoJuego.estadojuego.setNextTimeForArcade(finalWaitTime);
 				}
 			}
@@ -719,14 +719,14 @@ public class UIManager : MonoBehaviour
 	public void onTapOnQuitPause(){
 		// Quitting arcade in normal mode starts the same cooldown as replaying it.
 		if(EstadoJuego.estadojuego.getActualLevelUser() == EstadoJuego.MODE_ARCADE_LIVES && EstadoJuego.estadojuego.getArcadeEnterMode() == 0){ //Only update if normal
-			DateTime? time1 = EstadoJuego.estadojuego.getTimeWhenConnected();
-			DateTime time1Aux = time1.HasValue ? time1.Value : DateTime.MinValue;
+			DateTime? timeWhenConnected = EstadoJuego.estadojuego.getTimeWhenConnected();
+			DateTime timeWhenConnectedAux = timeWhenConnected.HasValue ? timeWhenConnected.Value : DateTime.MinValue;
 			
-			DateTime? time2 = EstadoJuego.estadojuego.getLastConnectionTime();
-			DateTime time2Aux = time2.HasValue ? time2.Value : DateTime.MinValue;
+			DateTime? lastConnectionTime = EstadoJuego.estadojuego.getLastConnectionTime();
+			DateTime lastConnectionTimeAux = lastConnectionTime.HasValue ? lastConnectionTime.Value : DateTime.MinValue;
 			
-			if(time1Aux != DateTime.MinValue && time2Aux != DateTime.MinValue){
-				DateTime finalWaitTime = time2Aux.AddSeconds((DateTime.UtcNow - time1Aux).TotalSeconds + EstadoJuego.estadojuego.getArcadeConfigNextTime());
+			if(timeWhenConnectedAux != DateTime.MinValue && lastConnectionTimeAux != DateTime.MinValue){
+				DateTime finalWaitTime = lastConnectionTimeAux.AddSeconds((DateTime.UtcNow - timeWhenConnectedAux).TotalSeconds + EstadoJuego.estadojuego.getArcadeConfigNextTime());
 				EstadoJuego.estadojuego.setNextTimeForArcade(finalWaitTime);
 			}
 		}
