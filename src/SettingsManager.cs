@@ -74,9 +74,7 @@ public class SettingsManager : MonoBehaviour {
 		}
 		bool isHidden = contentPanel.GetBool("isHidden");
 		if(!isHidden){
-			if(!isHidden){
-				contentPanelLanguage.SetBool("isHidden",true);
-			}
+			contentPanelLanguage.SetBool("isHidden",true);
 			contentPanel.SetBool("isHidden", !isHidden);
 		}
 	}

@@ -21,9 +21,9 @@ public class ShopPopUp : MonoBehaviour {
 	/// their position among shown packs. For example, the third shown pack loads buyMoney3.
 	/// </summary>
 	private void PopulateShopList(){
-		List<ShopPack> tmp = EstadoJuego.estadojuego.getShopPackList ();
+		List<ShopPack> shopPacks = EstadoJuego.estadojuego.getShopPackList ();
 		int countShopButton = 1;
-		foreach(ShopPack shopPackAux in tmp){
+		foreach(ShopPack shopPackAux in shopPacks){
 			if (shopPackAux.isAds () && !EstadoJuego.estadojuego.isAdsEnabled()) {
 				continue;
 			}
