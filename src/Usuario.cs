@@ -68,7 +68,7 @@ public class Usuario
 		serverUserBalanceObjectID = string.Empty;
 		// Overrides the MinValue initializer: a new profile starts with no server update time
 		// (null).
-		lastUpdateServer = default(DateTime?);
+		lastUpdateServer = null;
 
 		numOfSession = 0;
 
@@ -89,7 +89,7 @@ public class Usuario
 
 		rateUsPopUpCompleted = false;
 		// Null, not MinValue, so a new profile has no scheduled rate-us time.
-		nextTimeForRateUsPopUp = default(DateTime?);
+		nextTimeForRateUsPopUp = null;
 
 		lastConnectionDate = DateTime.MinValue;
 
@@ -302,7 +302,7 @@ public class Usuario
 	/// </summary>
 	public void setLastConnectionDate(DateTime currentConnection){
 		// Keeps only the date part of the stored connection and moves it to 23:59:59.
-		DateTime lastLastConnectionDate = 
+		DateTime endOfLastConnectionDay = 
 			new DateTime(
 				lastConnectionDate.Year,
 				lastConnectionDate.Month,
@@ -312,7 +312,7 @@ public class Usuario
 				59
 			);
 
-		TimeSpan timeDifference =  currentConnection - lastLastConnectionDate;
+		TimeSpan timeDifference =  currentConnection - endOfLastConnectionDay;
 
 		if(timeDifference.TotalDays > 0){
 			videoAdsShownToday = 0;
