@@ -93,7 +93,7 @@ public class TutorialController : MonoBehaviour
 	/// </summary>
 	public void playMainMenuTutorial()
 	{
-		GoogleAnalyticsV4.instance.LogEvent("Tutorial", "MainMenu", "Step1", 1L);
+		GoogleAnalyticsV4.instance.LogEvent("Tutorial", "MainMenu", "Step1", 1);
 		playingTutorial = "MainMenu";
 		tutorialMainMenu0.SetActive(true);
 	}
@@ -107,7 +107,7 @@ public class TutorialController : MonoBehaviour
 			queueOfTutorials.Add("MainMenuQuick");
 			return;
 		}
-		GoogleAnalyticsV4.instance.LogEvent("Tutorial", "Quick", "Step1", 1L);
+		GoogleAnalyticsV4.instance.LogEvent("Tutorial", "Quick", "Step1", 1);
 		playingTutorial = "MainMenuQuick";
 		tutorialMainMenuQuick1.SetActive(true);
 	}
@@ -119,7 +119,7 @@ public class TutorialController : MonoBehaviour
 			queueOfTutorials.Add("MainMenuArcade");
 			return;
 		}
-		GoogleAnalyticsV4.instance.LogEvent("Tutorial", "MainMenuArcade", "Step1", 1L);
+		GoogleAnalyticsV4.instance.LogEvent("Tutorial", "MainMenuArcade", "Step1", 1);
 		playingTutorial = "MainMenuArcade";
 		tutorialMainMenuArcade.SetActive(true);
 	}
@@ -136,14 +136,14 @@ public class TutorialController : MonoBehaviour
 			queueOfTutorials.Add("MainMenuAds");
 			return;
 		}
-		GoogleAnalyticsV4.instance.LogEvent("Tutorial", "MainMenuAds", "Step1", 1L);
+		GoogleAnalyticsV4.instance.LogEvent("Tutorial", "MainMenuAds", "Step1", 1);
 		playingTutorial = "MainMenuAds";
 		tutorialAds.SetActive(true);
 	}
 
 	public void playGameSceneTutorial()
 	{
-		GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameScene", "Step1", 1L);
+		GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameScene", "Step1", 1);
 		playingTutorial = "GameScene";
 		tutorialGameScene1.SetActive(true);
 	}
@@ -155,7 +155,7 @@ public class TutorialController : MonoBehaviour
 			queueOfTutorials.Add("GameSceneArcade");
 			return;
 		}
-		GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameSceneArcade", "Step1", 1L);
+		GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameSceneArcade", "Step1", 1);
 		playingTutorial = "GameSceneArcade";
 		tutorialArcadeBoard.SetActive(true);
 	}
@@ -167,7 +167,7 @@ public class TutorialController : MonoBehaviour
 			queueOfTutorials.Add("GameSceneNormal");
 			return;
 		}
-		GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameSceneNormal", "Step1", 1L);
+		GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameSceneNormal", "Step1", 1);
 		playingTutorial = "GameSceneNormal";
 		tutorialGameSceneNormal.SetActive(true);
 	}
@@ -179,7 +179,7 @@ public class TutorialController : MonoBehaviour
 			queueOfTutorials.Add("GameSceneShuffle");
 			return;
 		}
-		GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameSceneShuffle", "Step1", 1L);
+		GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameSceneShuffle", "Step1", 1);
 		playingTutorial = "GameSceneShuffle";
 		tutorialGameSceneShuffle.SetActive(true);
 	}
@@ -191,7 +191,7 @@ public class TutorialController : MonoBehaviour
 			queueOfTutorials.Add("GameSceneBlitz");
 			return;
 		}
-		GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameSceneBlitz", "Step1", 1L);
+		GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameSceneBlitz", "Step1", 1);
 		playingTutorial = "GameSceneBlitz";
 		tutorialGameSceneBlitz.SetActive(true);
 	}
@@ -203,7 +203,7 @@ public class TutorialController : MonoBehaviour
 			queueOfTutorials.Add("GameSceneRush");
 			return;
 		}
-		GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameSceneRush", "Step1", 1L);
+		GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameSceneRush", "Step1", 1);
 		playingTutorial = "GameSceneRush";
 		tutorialGameSceneRush.SetActive(true);
 	}
@@ -215,7 +215,7 @@ public class TutorialController : MonoBehaviour
 			queueOfTutorials.Add("GameSceneHidden");
 			return;
 		}
-		GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameSceneHidden", "Step1", 1L);
+		GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameSceneHidden", "Step1", 1);
 		playingTutorial = "GameSceneHidden";
 		tutorialGameSceneHiddenLetters.SetActive(true);
 	}
@@ -314,25 +314,25 @@ public class TutorialController : MonoBehaviour
 				// once per scene load.
 				Object.Destroy(tutorialMainMenu0);
 				tutorialMainMenu1.SetActive(true);
-				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "MainMenu", "Step2", 1L);
+				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "MainMenu", "Step2", 1);
 			}
 			else if (step == 1)
 			{
 				Object.Destroy(tutorialMainMenu1);
 				tutorialMainMenu2.SetActive(true);
-				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "MainMenu", "Step3", 1L);
+				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "MainMenu", "Step3", 1);
 			}
 			else if (step == 2)
 			{
 				Object.Destroy(tutorialMainMenu2);
 				tutorialMainMenu3.SetActive(true);
-				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "MainMenu", "Step4", 1L);
+				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "MainMenu", "Step4", 1);
 			}
 			else if (step == 3)
 			{
 				Object.Destroy(tutorialMainMenu3);
 				tutorialMainMenu4.SetActive(true);
-				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "MainMenu", "Step5", 1L);
+				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "MainMenu", "Step5", 1);
 			}
 			else if (step == 4)
 			{
@@ -343,15 +343,15 @@ public class TutorialController : MonoBehaviour
 				// inside it.
 				uiManager.getClickFromPack(EstadoJuego.estadojuego.getPackIdForTutorial());
 				tutorialMainMenu5.SetActive(true);
-				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "MainMenu", "Step6", 1L);
+				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "MainMenu", "Step6", 1);
 			}
 			else if (step == 5)
 			{
 				// The final step does not process the queue or hide the controller; it goes
 				// straight into the tutorial level.
 				EstadoJuego.estadojuego.setTutorialMainMenuCompleted();
-				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "MainMenu", "Complete", 1L);
-				GoogleAnalyticsV4.instance.LogEvent("First User Funnel", "Tutorial", "Main Menu", 1L);
+				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "MainMenu", "Complete", 1);
+				GoogleAnalyticsV4.instance.LogEvent("First User Funnel", "Tutorial", "Main Menu", 1);
 				GameObject screenManagerObj = GameObject.FindGameObjectWithTag("UIManager");
 				UIManager uiManager = (UIManager)screenManagerObj.GetComponent(typeof(UIManager));
 				uiManager.getClickFromLevel(EstadoJuego.estadojuego.getLevelIdForTutorial());
@@ -363,7 +363,7 @@ public class TutorialController : MonoBehaviour
 			{
 				Object.Destroy(tutorialMainMenuQuick1);
 				tutorialMainMenuQuick2.SetActive(true);
-				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "Quick", "Step2", 1L);
+				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "Quick", "Step2", 1);
 			}
 			else if (step == 2)
 			{
@@ -372,7 +372,7 @@ public class TutorialController : MonoBehaviour
 				// Destroys the whole controller, so queued tutorials are dropped without being
 				// shown.
 				Object.Destroy(gameObject);
-				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "Quick", "Complete", 1L);
+				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "Quick", "Complete", 1);
 			}
 			break;
 		case "MainMenuArcade":
@@ -380,7 +380,7 @@ public class TutorialController : MonoBehaviour
 			{
 				Object.Destroy(tutorialMainMenuArcade);
 				EstadoJuego.estadojuego.setTutorialMainMenuArcadeCompleted();
-				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "MainMenuArcade", "Complete", 1L);
+				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "MainMenuArcade", "Complete", 1);
 				processQueueOfTutorials();
 			}
 			break;
@@ -389,7 +389,7 @@ public class TutorialController : MonoBehaviour
 			{
 				Object.Destroy(tutorialAds);
 				EstadoJuego.estadojuego.setTutorialMainMenuAdsCompleted();
-				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "MainMenuAds", "Complete", 1L);
+				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "MainMenuAds", "Complete", 1);
 				processQueueOfTutorials();
 			}
 			break;
@@ -398,20 +398,20 @@ public class TutorialController : MonoBehaviour
 			{
 				Object.Destroy(tutorialGameScene1);
 				tutorialGameScene2.SetActive(true);
-				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameScene", "Step2", 1L);
+				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameScene", "Step2", 1);
 			}
 			else if (step == 2)
 			{
 				Object.Destroy(tutorialGameScene2);
 				tutorialGameScene3.SetActive(true);
-				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameScene", "Step3", 1L);
+				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameScene", "Step3", 1);
 			}
 			else if (step == 3)
 			{
 				Object.Destroy(tutorialGameScene3);
 				EstadoJuego.estadojuego.setTutorialGameSceneCompleted();
-				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameScene", "Complete", 1L);
-				GoogleAnalyticsV4.instance.LogEvent("First User Funnel", "Tutorial", "GameScene", 1L);
+				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameScene", "Complete", 1);
+				GoogleAnalyticsV4.instance.LogEvent("First User Funnel", "Tutorial", "GameScene", 1);
 				// Game-scene tutorials past this point end by unpausing and destroying the
 				// controller, skipping any queue.
 				processQueueOfTutorials();
@@ -426,7 +426,7 @@ public class TutorialController : MonoBehaviour
 				// at the end of the frame, so the log call below still runs.
 				unPauseGame();
 				Object.Destroy(gameObject);
-				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameSceneArcade", "Complete", 1L);
+				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameSceneArcade", "Complete", 1);
 			}
 			break;
 		case "GameSceneNormal":
@@ -436,7 +436,7 @@ public class TutorialController : MonoBehaviour
 				EstadoJuego.estadojuego.setTutorialGameSceneNormalCompleted();
 				unPauseGame();
 				Object.Destroy(gameObject);
-				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameSceneNormal", "Complete", 1L);
+				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameSceneNormal", "Complete", 1);
 			}
 			break;
 		case "GameSceneShuffle":
@@ -446,7 +446,7 @@ public class TutorialController : MonoBehaviour
 				EstadoJuego.estadojuego.setTutorialGameSceneShuffleCompleted();
 				unPauseGame();
 				Object.Destroy(gameObject);
-				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameSceneShuffle", "Complete", 1L);
+				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameSceneShuffle", "Complete", 1);
 			}
 			break;
 		case "GameSceneBlitz":
@@ -456,7 +456,7 @@ public class TutorialController : MonoBehaviour
 				EstadoJuego.estadojuego.setTutorialGameSceneBlitzCompleted();
 				unPauseGame();
 				Object.Destroy(gameObject);
-				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameSceneBlitz", "Complete", 1L);
+				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameSceneBlitz", "Complete", 1);
 			}
 			break;
 		case "GameSceneRush":
@@ -466,7 +466,7 @@ public class TutorialController : MonoBehaviour
 				EstadoJuego.estadojuego.setTutorialGameSceneRushCompleted();
 				unPauseGame();
 				Object.Destroy(gameObject);
-				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameSceneRush", "Complete", 1L);
+				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameSceneRush", "Complete", 1);
 			}
 			break;
 		case "GameSceneHidden":
@@ -476,7 +476,7 @@ public class TutorialController : MonoBehaviour
 				EstadoJuego.estadojuego.setTutorialGameSceneHiddenCompleted();
 				unPauseGame();
 				Object.Destroy(gameObject);
-				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameSceneHidden", "Complete", 1L);
+				GoogleAnalyticsV4.instance.LogEvent("Tutorial", "GameSceneHidden", "Complete", 1);
 			}
 			break;
 		}
